@@ -57,7 +57,7 @@ namespace System
         /// <summary>
         /// Returns "null" for a null object rather than null, unlike ConvertObjectToJson.
         /// </summary>
-        public static String ConvertToJson(Object obj)
+        public static String ConvertToJson(this Object obj)
         {
             return JsonConvert.SerializeObject(obj);
         }
@@ -219,7 +219,7 @@ namespace System
             return content.Replace("null", String.Empty);
         }
 
-        public static String GetRAGText(RAG rag)
+        public static String GetRAGText(this RAG rag)
         {
             switch (rag)
             {
@@ -234,6 +234,9 @@ namespace System
 
                 case RAG.Blue:
                     return "Blue";
+
+                case RAG.NoRAGResult:
+                    return "None";
 
                 default:
                     return null;

@@ -19,7 +19,8 @@ namespace Android.Widget
     public enum DisplayAssetList
     {
         Full,
-        Half
+        Half,
+        List
     }
 
 
@@ -29,6 +30,8 @@ namespace Android.Widget
     public enum OrderByAssetTypes
     {
         Location,
-        AssetType
+        AssetType,
+        ByName,
+        ByLocationcode
     }
 }

@@ -286,10 +286,10 @@ namespace Android.Widget
                 var threshold = _response?.Validation?.Threshold;
                 if (threshold != null && !data.IsNullOrEmpty())
                 {
-                    // Outside those two apps, a value inside MinThreshold..MaxThreshold is rated
-                    // amber. Those apps skip the amber case, so in-band values fall through to
+                    // Outside those two apps, a value from MinThreshold to MaxThreshold inclusive is
+                    // rated amber. Those apps skip the amber case, so in-band values fall through to
                     // green.
-                    if (!AppSettings.App.In(Apps.AssetAuditor, Apps.Legionella) && doubleData.In(threshold.MinThreshold, threshold.MaxThreshold))
+                    if (!AppSettings.App.In(Apps.AssetAuditor, Apps.Legionella) && doubleData >= threshold.MinThreshold && doubleData <= threshold.MaxThreshold)
                     {
                         ragResult = RAG.Amber.GetRAGText();
                         recommendation = null;

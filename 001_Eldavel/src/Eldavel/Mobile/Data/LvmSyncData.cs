@@ -8,19 +8,15 @@ using Eldavel.Mobile.Models.Sync;
 using Eldavel.Mobile.Shared;
 using Eldavel.Mobile.Shared.Data;
 using Eldavel.Mobile.Data;
-using Eldavel.Mobile.Models.SyncModels;
-using Eldavel.Mobile.Shared.Rest;
 using Eldavel.Mobile.Shared.Sync;
 using System.Net.Http;
 using System.Diagnostics;
 using System.IO;
-using Eldavel.Mobile.Rest;
 using Newtonsoft.Json;
 using Eldavel.Mobile.Shared.Models;
 using Eldavel.Mobile.Shared.Models.LMV;
 using Eldavel.Mobile.Shared.Data.SharedLmvTM;
 using Eldavel.Mobile.Shared.Models.SharedLmvTM;
-using Eldavel.Mobile.Models.Responces;
 
 namespace Eldavel.Mobile.Data
 {

@@ -18,6 +18,12 @@ namespace Eldavel.Mobile.Models
         DateRangeID = 10,
         TimeRangeID = 11,
         DateTimeRangeID = 12,
+        NumberStepperWithNone = IntegerID,
+        CheckBoxWithRAG = MultiSelectID,
+        TextBoxWithNone = TextID,
+        RadioButtonWithRAG = RadioListID,
+        SpinnerWithRAG = ListID,
+        SpinerWithNone = BooleanID,
         RadioListID = 13
     }
 
@@ -30,6 +36,7 @@ namespace Eldavel.Mobile.Models
         /// Completed and CompletedWithNoAccess are separate states, so a check for equality with
         /// Completed misses the second one.
         /// </summary>
-        CompletedWithNoAccess = 3
+        CompletedWithNoAccess = 3,
+        Receipted = 4
     }
 }

@@ -36,6 +36,11 @@ namespace Eldavel.Mobile.Shared.Api
             return await RESTService.CallAsync<DownloadLvmItems>(RequestType.POST, WEBMETHOD_GETLATEST, content);
         }
 
+        public string GetReportViewAsync(string data)
+        {
+            return (AppSettings.AppSpecificConfig.FileViewerUrl ?? AppSettings.AppSpecificConfig.ApiUrl).TrimEnd('/') + "/" + WEB_REPORTASSETAUDITORURL + "?" + string.Format(WEB_REPORTJSONPARAM, Uri.EscapeDataString(data));
+        }
+
         public async Task<ServiceResponse<int>> GetNewTaskCountAsync(string lastSyncDate)
         {
             // Same endpoint as TMTaskService, so the count does not depend on the task type.

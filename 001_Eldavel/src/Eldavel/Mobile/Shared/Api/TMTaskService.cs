@@ -9,7 +9,7 @@ using Eldavel.Mobile.Shared.Models.TM;
 namespace Eldavel.Mobile.Shared.Api
 {
     /// <summary>
-    /// Task-manager sync; GetReportViewAsync is not implemented in this class.
+    /// Task-manager sync.
     /// </summary>
     public class TMTaskService : ISyncService<object, object>
     {
@@ -33,6 +33,11 @@ namespace Eldavel.Mobile.Shared.Api
             var content = new FormUrlEncodedContent(items);
 
             return await RESTService.CallAsync<DownloadTMItems>(RequestType.POST, WEBMETHOD_GETLATEST, content);
+        }
+
+        public string GetReportViewAsync(string data)
+        {
+            return (AppSettings.AppSpecificConfig.FileViewerUrl ?? AppSettings.AppSpecificConfig.ApiUrl).TrimEnd('/') + "/" + WEB_REPORTASSETAUDITORURL + "?" + string.Format(WEB_REPORTJSONPARAM, Uri.EscapeDataString(data));
         }
 
         public async Task<ServiceResponse<int>> GetNewTaskCountAsync(string lastSyncDate)

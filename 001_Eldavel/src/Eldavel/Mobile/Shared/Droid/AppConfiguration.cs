@@ -1,6 +1,5 @@
 using Eldavel.Mobile.Shared.Api.Base;
 using Eldavel.Mobile.Shared.Environment;
-using Eldavel.Mobile.Shared.Mappers.Sync;
 using Eldavel.Mobile.Shared.Models;
 using Eldavel.Mobile.Shared.Sync;
 

@@ -81,7 +81,7 @@ namespace Eldavel.Mobile.Shared.Droid {
 			// Indexes 0 to 5 map straight onto the Range enum through GetRange; any other index
 			// falls to the custom or error branches.
 			if (_selectedRange >= 0 && _selectedRange <= Constants.MAGICNUMBER_FIVE) {
-				// Day, Yesterday, Last 7 Days, Last 30 Days, Week Till date and Month Till Date
+				// Today, Yesterday, Last 7 Days, Last 30 Days, This Month and Last Month
 				dateRange = GetRange(_selectedRange);
 			} else if (_selectedRange == Constants.MAGICNUMBER_SIX) {
 				//Select Custom Range

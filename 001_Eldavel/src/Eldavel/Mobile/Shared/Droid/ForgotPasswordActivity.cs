@@ -12,6 +12,7 @@ using Android.Widget;
 
 using Eldavel.Mobile.Shared.Api;
 using Eldavel.Mobile.Shared.Models;
+using Eldavel.Mobile.Shared.Network;
 
 namespace Eldavel.Mobile.Shared.Droid
 {
@@ -62,7 +63,7 @@ namespace Eldavel.Mobile.Shared.Droid
         {
             // Checked first so no validation or progress dialog appears when the request cannot be
             // sent.
-            if (AppSettings.SyncSettings.DeviceNetwork.GetNetworkState() == NetworkState.Offline)
+            if (AppSettings.SyncSettings.DeviceNetwork.GetNetworkState() == NetworkState.NoNetwork)
             {
                 Util.MessageBox(this, Constants.ALERT_CANNOTSENDFORGOTTENPASS, ToastLength.Long);
                 return;

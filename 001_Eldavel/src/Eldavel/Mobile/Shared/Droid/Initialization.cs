@@ -3,7 +3,6 @@ using Eldavel.Mobile.Shared.Api;
 using Eldavel.Mobile.Shared.Api.Base;
 using Eldavel.Mobile.Shared.Data;
 using Eldavel.Mobile.Shared.Environment;
-using Eldavel.Mobile.Shared.Mappers.Sync;
 using Eldavel.Mobile.Shared.Models;
 using Eldavel.Mobile.Shared.Sync;
 using SQLitePCL;

@@ -13,6 +13,7 @@ using Android.Widget;
 
 using Eldavel.Mobile.Shared.Api;
 using Eldavel.Mobile.Shared.Models;
+using Eldavel.Mobile.Shared.Network;
 using Eldavel.Mobile.Shared.Sync;
 
 namespace Eldavel.Mobile.Shared.Droid
@@ -78,7 +79,7 @@ namespace Eldavel.Mobile.Shared.Droid
         /// </summary>
         public async void OnLoginClick(object sender, EventArgs e)
         {
-            if (AppSettings.SyncSettings.DeviceNetwork.GetNetworkState() == NetworkState.Offline)
+            if (AppSettings.SyncSettings.DeviceNetwork.GetNetworkState() == NetworkState.NoNetwork)
             {
                 Util.MessageBox(this, Constants.ALERT_CANNOTSIGNIN, ToastLength.Long);
                 return;

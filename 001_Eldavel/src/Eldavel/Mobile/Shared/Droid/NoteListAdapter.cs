@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Eldavel.Mobile.Data;
-using Eldavel.Mobile.Droid;
 using Eldavel.Mobile.Shared.Domain;
 using Eldavel.Mobile.Shared.Logging;
 using Eldavel.Mobile.Shared.Models;
@@ -111,7 +110,7 @@ namespace Eldavel.Mobile.Shared.Droid
 
         public bool SaveNotes(EnumNotesSaveType saveType, string note, int id)
         {
-            if (saveType == EnumNotesSaveType.New)
+            if (saveType == EnumNotesSaveType.Create)
             {
                 Notes newNote;
                 if (!string.IsNullOrWhiteSpace(_entityId))
@@ -146,14 +145,12 @@ namespace Eldavel.Mobile.Shared.Droid
                         Note = note
                     };
                 }
-                // Database notes are added with NoteID 0, so several new notes can share that id
-                // until the list is reloaded.
+                // A database note comes back from the insert with its new NoteID.
                 _notes.Add(newNote);
                 NotifyDataSetChanged();
                 return true;
             }
-            // Single throws if no note or more than one note has this id, for example several
-            // unsaved database notes with id 0.
+            // Single throws if no note or more than one note has this id.
             _notes.Single(x => x.NoteID == id).Note = note;
             if (!string.IsNullOrWhiteSpace(_entityId))
             {

@@ -8,7 +8,15 @@ namespace Eldavel.Mobile.Shared.Models
         Red,
         Amber,
         Green,
-        Blue
+        Blue,
+        NoRAGResult,
+        RedStatusColour = Red,
+        /// <summary>
+        /// An unanswered text or number is amber, and an answer with no red or amber rating is
+        /// green, as CustomEditText rates them.
+        /// </summary>
+        DefaultStausColour = Amber,
+        UnknownStatusColour = Green
     }
 
     #region Core Models

@@ -1,3 +1,4 @@
+using System;
 using Eldavel.Mobile.Shared.Sync;
 using System.Collections.Generic;
 using Eldavel.Mobile.Data;

@@ -1,0 +1,9 @@
+using System;
+
+namespace Eldavel.Mobile.Shared.Models.Manager
+{
+    public class Notification
+    {
+        public Guid NotificationId { get; set; }
+    }
+}
