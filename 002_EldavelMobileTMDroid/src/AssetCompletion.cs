@@ -109,10 +109,10 @@ namespace Eldavel.Mobile.TM.Droid
                 var layoutNotes = FindViewById<LinearLayout>(Resource.Id.layoutNotes);
                 PhotoNoteCount();
 
-                txtPhotoCount.Click += OpenNotes;
-                layoutPhoto.Click += OpenNotes;
-                txtNoteCount.Click += OpenCamera;
-                layoutNotes.Click += OpenCamera;
+                txtPhotoCount.Click += OpenCamera;
+                layoutPhoto.Click += OpenCamera;
+                txtNoteCount.Click += OpenNotes;
+                layoutNotes.Click += OpenNotes;
 
                 _listObservations = new List<AssetTaskObservation>();
                 _listRecommendations = new List<Recommendations>();
@@ -416,7 +416,7 @@ namespace Eldavel.Mobile.TM.Droid
                     var selectedIndex = response?.Options.IndexOf(response.Options.SingleOrDefault(x => x.Value == selectedItem.Values[0].Value)) ?? 0;
                     customRadioButtonList.SetSelectedItem(selectedIndex, response?.Options[selectedIndex].Recommendation);
 
-                    SetRecommendation(selectedItem.Values[0].Value, observationId, response?.Options[0].RAGResult, selectedItem.Values[0].Recommendation, (int)ObservationControl.RadioButtonWithRAG);
+                    SetRecommendation(selectedItem.Values[0].Value, observationId, response?.Options[selectedIndex].RAGResult, selectedItem.Values[0].Recommendation, (int)ObservationControl.RadioButtonWithRAG);
                     // The display entry uses the saved RAG and recommendation, so the panel shows
                     // what was saved.
                     SetRecommendationForDisplay(selectedItem.Values[0].Value, observationId, selectedItem.Values[0].RAGResult, selectedItem.Values[0].Recommendation, (int)ObservationControl.RadioButtonWithRAG);
@@ -1059,7 +1059,7 @@ namespace Eldavel.Mobile.TM.Droid
             if (ValidateBeforeSave())
             {
                 var intentsignature = new Intent(this, typeof(SignatureActivity));
-                intentsignature.PutExtra(Constants.PARAM_MIMETYPE, (int)SignatureActivity.MimeType.JPEG);
+                intentsignature.PutExtra(Constants.PARAM_MIMETYPE, (int)MIMEType.Base64);
                 intentsignature.PutExtra(Constants.PARAM_MANDATORY, false);
 
                 StartActivityForResult(intentsignature, Constants.ACT_SIGNATUREACTIVITY);
@@ -1379,7 +1379,7 @@ namespace Eldavel.Mobile.TM.Droid
             }
             catch (Exception ex) when (ex != null)
             {
-                Logger.LogException("PhotoListActivity", "UpdateLocation", string.Empty, ex, ex.StackTrace);
+                Logger.LogException("AssetCompletion", "UpdateLocation", string.Empty, ex, ex.StackTrace);
             }
         }
 

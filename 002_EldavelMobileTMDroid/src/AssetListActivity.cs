@@ -10,15 +10,11 @@ using Android.Runtime;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Eldavel.Mobile.Data.Lmv;
 using Eldavel.Mobile.Shared.Android;
 using Eldavel.Mobile.Shared.Data;
 using Eldavel.Mobile.Shared.Logging;
 using Eldavel.Mobile.Shared.Models;
-using Eldavel.Mobile.Shared.Models.Inspector;
 using Eldavel.Mobile.Shared.Sync;
-using Eldavel.Mobile.Shared.Validations;
-using Eldavel.Mobile.Shared.Services;
 using Java.IO;
 using Eldavel.Mobile.Shared.Data.SharedLmvTM;
 using Eldavel.Mobile.Shared.Droid;
@@ -47,6 +43,8 @@ namespace Eldavel.Mobile.TM.Droid
                 TextView txt = FindViewById<TextView>(Resource.Id.editTextInput);
                 FindViewById<TextView>(Resource.Id.textViewError).Text = Constants.ERR_EMPTYTEXT;
                 txt.TextChanged += Txt_TextChanged;
+                FindViewById<ImageButton>(Resource.Id.ScanBarcodeSearch).Click += Barcode_Click;
+                FindViewById<ImageView>(Resource.Id.imgClearBarcodeSearch).Click += ClearSearchBox;
 
                 this._helper = TMUtil.ApplicationSetting;
 

@@ -19,6 +19,7 @@ namespace Eldavel.Mobile.TM.Droid
     [Activity(Label = "NoAccessAssetActivity")]
     public class NoAccessAssetActivity : Activity
     {
+        static string ActivityName(Activity activity) => activity.ActivityName();
         #region "Member control variables"
         private int _assetId;
         private int _entityId;

@@ -1363,10 +1363,10 @@ namespace Eldavel.Mobile.TM.Droid {
             public const int AssetBarcodesList = 2131427359;
             
             // aapt resource value: 0x7f0b0020
-            public const int AssetComplection = 2131427360;
+            public const int activity_asset_completion = 2131427360;
             
             // aapt resource value: 0x7f0b0021
-            public const int AssetDetails = 2131427361;
+            public const int AssetDetailsLayout = 2131427361;
             
             // aapt resource value: 0x7f0b0022
             public const int AssetDetailsPageCore = 2131427362;
@@ -1378,7 +1378,7 @@ namespace Eldavel.Mobile.TM.Droid {
             public const int AssetListRowMainPage = 2131427364;
             
             // aapt resource value: 0x7f0b0025
-            public const int AssetsList = 2131427365;
+            public const int AssetListLayout = 2131427365;
             
             // aapt resource value: 0x7f0b0026
             public const int AssetTaskRowTemplate = 2131427366;
@@ -1489,7 +1489,7 @@ namespace Eldavel.Mobile.TM.Droid {
             public const int MainToolBar = 2131427401;
             
             // aapt resource value: 0x7f0b004a
-            public const int NoAccessAsset = 2131427402;
+            public const int NoAccessAssetLayout = 2131427402;
             
             // aapt resource value: 0x7f0b004b
             public const int NoRecordFound = 2131427403;
