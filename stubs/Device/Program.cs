@@ -15,7 +15,10 @@ using Xamarin.Controls;
 
 namespace Device
 {
-    static class Program
+    /// <summary>
+    /// Also used by the tests: Launch starts the app, Do runs one command and returns what the phone then shows.
+    /// </summary>
+    public static class Program
     {
         /// <summary>
         /// The app's action bar button that pops up its menu (the options menu of this app).
@@ -58,23 +61,12 @@ namespace Device
                 script = args[i] == "--script" ? value : script;
                 start = args[i] == "--start" ? value : start;
             }
-            Host.DataDir = data;
-
-            Assembly app = Assembly.Load(new AssemblyName("Eldavel.Mobile.TM.Droid"));
-            var assemblies = new List<Assembly> { app };
-            assemblies.AddRange(app.GetReferencedAssemblies().Select(Assembly.Load));
-            List<Type> activities = assemblies.SelectMany(a => a.GetTypes()).Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract).ToList();
-            Type launcher = start == null
-                ? activities.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
-                : activities.FirstOrDefault(t => t.FullName == start || t.Name == start);
-            if (launcher == null)
+            if (!Launch(data, start))
             {
                 Console.Error.WriteLine(start == null ? "The app has no MainLauncher activity." : "No activity named " + start + ".");
                 return 1;
             }
-
-            Host.Start(launcher);
-            Show();
+            Console.Write(Show());
             IEnumerable<string> commands = script == null ? ReadInput() : File.ReadLines(script).Concat(ReadInput());
             foreach (string line in commands)
             {
@@ -88,24 +80,52 @@ namespace Device
                 {
                     break;
                 }
-                try
-                {
-                    Run(command);
-                }
-                catch (DeviceException exception)
-                {
-                    Console.WriteLine("! " + exception.Message);
-                    continue;
-                }
-                catch (Exception exception)
-                {
-                    Console.Error.WriteLine(exception);
-                    Console.WriteLine("! app error: " + exception.GetType().Name + ": " + exception.Message);
-                }
-                Host.RunUntilIdle();
-                Show();
+                Console.Write(Do(command));
             }
             return 0;
+        }
+
+        /// <summary>
+        /// Loads the app and starts its launcher activity (or the one named); false when there is none.
+        /// </summary>
+        public static bool Launch(string data, string start = null)
+        {
+            Host.DataDir = data;
+            Assembly app = Assembly.Load(new AssemblyName("Eldavel.Mobile.TM.Droid"));
+            var assemblies = new List<Assembly> { app };
+            assemblies.AddRange(app.GetReferencedAssemblies().Select(Assembly.Load));
+            List<Type> activities = assemblies.SelectMany(a => a.GetTypes()).Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract).ToList();
+            Type launcher = start == null
+                ? activities.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
+                : activities.FirstOrDefault(t => t.FullName == start || t.Name == start);
+            if (launcher == null)
+            {
+                return false;
+            }
+            Host.Start(launcher);
+            return true;
+        }
+
+        /// <summary>
+        /// Runs one command and returns the screen after it, or the "! ..." line when the command could not be done.
+        /// </summary>
+        public static string Do(string command)
+        {
+            try
+            {
+                Run(command);
+            }
+            catch (DeviceException exception)
+            {
+                return "! " + exception.Message + System.Environment.NewLine;
+            }
+            catch (Exception exception)
+            {
+                Console.Error.WriteLine(exception);
+                Host.Errors.Add(exception);
+            }
+            Host.RunUntilIdle();
+            return Show();
         }
 
         static IEnumerable<string> ReadInput()
@@ -562,18 +582,19 @@ namespace Device
         /// <summary>
         /// Prints the screen, then the toasts shown since (and clears them) and the app's unhandled errors.
         /// </summary>
-        static void Show()
+        static string Show()
         {
             List();
+            var screen = new System.Text.StringBuilder();
             foreach (string line in Lines)
             {
-                Console.WriteLine(line);
+                screen.AppendLine(line);
             }
             lock (Host.Toasts)
             {
                 foreach (string toast in Host.Toasts)
                 {
-                    Console.WriteLine("-- toast: " + toast);
+                    screen.AppendLine("-- toast: " + toast);
                 }
                 Host.Toasts.Clear();
             }
@@ -581,11 +602,11 @@ namespace Device
             {
                 foreach (Exception error in Host.Errors)
                 {
-                    Console.WriteLine("! app error: " + error.GetType().Name + ": " + error.Message);
+                    screen.AppendLine("! app error: " + error.GetType().Name + ": " + error.Message);
                 }
                 Host.Errors.Clear();
             }
-            Console.WriteLine();
+            return screen.AppendLine().ToString();
         }
     }
 }
