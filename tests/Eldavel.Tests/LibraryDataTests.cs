@@ -14,9 +14,6 @@ using Lims = Eldavel.Mobile.Shared.Models.LIMS.Sync;
 
 namespace Eldavel.Tests
 {
-    /// <summary>
-    /// The library's data parts as another app calls them, on the database built from the schema.
-    /// </summary>
     public class LibraryDataTests
     {
         static int N(string sql) => DataService.ExecuteScalar<int>(sql);
@@ -69,7 +66,8 @@ namespace Eldavel.Tests
         public void LvmDownloadUploadAndDeleteThroughTheService()
         {
             using var phone = new Phone();
-            foreach (string table in new[] { "Task", "Map_Entity", "Asset", "Site", "Building", "Asset_Observation", "Map_TaskObservation", "Org", "Asset_Sample", "Asset_Type", "Asset_AttributeValue", "Asset_Area" })
+            string[] tables = { "Asset", "Site", "Asset_Observation", "Map_TaskObservation", "Org", "Asset_Sample", "Asset_Type", "Asset_AttributeValue", "Asset_Area", "Asset_Space", "sys_MatrixType", "Sys_NoAccessReasons" };
+            foreach (string table in tables.Concat(new[] { "Task", "Map_Entity", "Building" }))
                 Sql("DELETE FROM " + table);
             var service = new LvmTaskService();
             var latest = Task.Run(() => service.GetLatestTasksAsync("", new int[0])).GetAwaiter().GetResult();
@@ -79,7 +77,7 @@ namespace Eldavel.Tests
             Assert.Equal(3, N("SELECT COUNT(*) FROM Map_Entity WHERE EntityType = 'A'"));
             Assert.Equal(2, N("SELECT COUNT(*) FROM Map_Entity WHERE EntityType = 'B'"));
             Assert.Equal("51.5074,-0.1278", DataService.ExecuteScalar<string>("SELECT LongLat FROM Building WHERE BuildingID = 30"));
-            foreach (string table in new[] { "Asset", "Site", "Asset_Observation", "Map_TaskObservation", "Org", "Asset_Sample", "Asset_Type", "Asset_AttributeValue", "Asset_Area", "Asset_Space", "sys_MatrixType", "Sys_NoAccessReasons" })
+            foreach (string table in tables)
                 Assert.True(N("SELECT COUNT(*) FROM " + table) > 0, table);
             Assert.True(Task.Run(() => service.GetNewTaskCountAsync("2026-01-01T00:00:00")).GetAwaiter().GetResult().Success);
 
@@ -128,10 +126,10 @@ namespace Eldavel.Tests
             Assert.Equal(new[] { 102, 103, 105 }, LvmSyncData.GetTaskIds().OrderBy(x => x));
             foreach (string table in new[] { "Entity_Photo", "Entity_Note", "Task_NoAccess", "Signature", "Map_Signature_Task", "Asset_Request" })
                 Assert.Equal(0, N("SELECT COUNT(*) FROM " + table));
-            Assert.Equal(0, N("SELECT COUNT(*) FROM Asset_Response"));
-            Assert.Equal(0, N("SELECT COUNT(*) FROM Map_TaskObservation WHERE TaskID = 101"));
+            Assert.Equal(0, N("SELECT COUNT(*) FROM Asset_Response") + N("SELECT COUNT(*) FROM Map_TaskObservation WHERE TaskID = 101"));
             Assert.Equal(0, N("SELECT COUNT(*) FROM Asset_Sample WHERE AssetID = 70") + N("SELECT COUNT(*) FROM Asset_AttributeValue WHERE AssetID = 70"));
             Assert.Equal(0, N("SELECT AssetStatusID FROM Asset WHERE AssetID = 70"));
+            Assert.Equal((4, 2, 3), (N("SELECT COUNT(*) FROM Map_TaskObservation"), N("SELECT COUNT(*) FROM Asset_AttributeValue"), N("SELECT COUNT(*) FROM Asset")));
             Assert.False(sync.HasPendingUploads());
         }
 
