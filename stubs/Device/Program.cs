@@ -522,6 +522,10 @@ namespace Device
                 {
                     text += " hint=" + Quote(textView.Hint);
                 }
+                if (textView.CurrentTextColor != Android.Graphics.Color.Black.ToArgb())
+                {
+                    text += " color=#" + (textView.CurrentTextColor & 0xFFFFFF).ToString("X6", CultureInfo.InvariantCulture);
+                }
             }
             if (view is CompoundButton button)
             {

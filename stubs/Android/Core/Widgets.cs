@@ -49,8 +49,14 @@ namespace Android.Widget
             _filters = filters ?? new IInputFilter[0];
         }
 
+        /// <summary>
+        /// The colour last set (ARGB), black until one is set.
+        /// </summary>
+        public int CurrentTextColor { get; private set; } = Color.Black.ToArgb();
+
         public void SetTextColor(Color color)
         {
+            CurrentTextColor = color.ToArgb();
         }
 
         public void SetTypeface(Typeface tf, TypefaceStyle style)
