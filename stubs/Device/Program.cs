@@ -548,7 +548,11 @@ namespace Device
             {
                 text += " " + pad.Points.Length + " points";
             }
-            return view.Enabled ? text : text + " disabled";
+            if (!view.Enabled)
+            {
+                text += " disabled";
+            }
+            return view.BackgroundColor == null ? text : text + " bg=#" + view.BackgroundColor.Value.ToArgb().ToString("X8", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

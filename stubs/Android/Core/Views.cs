@@ -89,8 +89,14 @@ namespace Android.Views
 
         public IBinder WindowToken => null;
 
+        /// <summary>
+        /// The colour last set by SetBackgroundColor (null: none); the device shows it.
+        /// </summary>
+        public Android.Graphics.Color? BackgroundColor { get; private set; }
+
         public void SetBackgroundColor(Android.Graphics.Color color)
         {
+            BackgroundColor = color;
         }
 
         public void SetBackgroundResource(int resid)

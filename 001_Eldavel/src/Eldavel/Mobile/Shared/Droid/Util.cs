@@ -24,6 +24,14 @@ namespace Eldavel.Mobile.Shared.Droid
         }
 
         /// <summary>
+        /// A long toast: it stays in view when the activity finishes or starts another right after.
+        /// </summary>
+        public static void MessageBox(Activity activity, string message)
+        {
+            MessageBox(activity, message, ToastLength.Long);
+        }
+
+        /// <summary>
         /// An alert with an OK button; when cancelable, back or a tap outside also closes it.
         /// </summary>
         public static void MessageBox(Activity activity, string message, bool cancelable = true, string title = null)
