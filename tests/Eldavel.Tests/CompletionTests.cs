@@ -40,10 +40,10 @@ namespace Eldavel.Tests
             return db.ExecuteScalar<T>(sql);
         }
 
-        static void Reopen()
+        static void Exec(string sql)
         {
             using var db = new SQLiteConnection(AppSettings.DbPath);
-            db.Execute("UPDATE Task SET TaskStatusID = 0 WHERE TaskID = 101");
+            db.Execute(sql);
         }
 
         static string Responses()
@@ -75,6 +75,7 @@ namespace Eldavel.Tests
             On(phone, "type", "Hot water", "45", 1);
             On(phone, "check", "\"Restricted\"");
             phone.Do("type txtComment It's fine");
+            Exec("INSERT INTO Entity_NoAccess (EntityID, ReasonID) VALUES (1070, 1)");
             Assert.Contains("SignatureActivity", phone.Do("tap buttonSign"));
             phone.Do("draw 1,1 20,20 40,5");
             string screen = phone.Do("tap Btn_Save") + phone.Wait();
@@ -86,6 +87,7 @@ namespace Eldavel.Tests
             Assert.Equal("It's fine", Scalar<string>("SELECT CompletionComment FROM Task WHERE TaskID = 101"));
             Assert.Equal(1, Scalar<int>("SELECT COUNT(*) FROM Task WHERE TaskID = 101 AND Started <> '' AND Completed >= Started"));
             Assert.Equal(Constants.COMPLETEAUDIT, Scalar<int>("SELECT AssetStatusID FROM Asset WHERE AssetID = 70"));
+            Assert.Equal(0, Scalar<int>("SELECT COUNT(*) FROM Entity_NoAccess"));
             byte[] png = Convert.FromBase64String(Scalar<string>("SELECT SignatureBase FROM Signature WHERE TaskID = 101"));
             Assert.Equal("PNG", System.Text.Encoding.ASCII.GetString(png, 1, 3));
         }
@@ -176,13 +178,15 @@ namespace Eldavel.Tests
             Assert.Equal(0, Scalar<int>("SELECT COUNT(*) FROM Signature"));
 
             // Unticking the red option leaves the check boxes amber on the next save.
-            Reopen();
+            Exec("UPDATE Task SET TaskStatusID = 0 WHERE TaskID = 101");
+            Exec("INSERT INTO Task (TaskID, EntityID, TaskStatusID) VALUES (199, 1070, 0)");
             Open(phone);
             On(phone, "check", "\"Leak\"");
             phone.Do("tap buttonSign");
             phone.Do("tap Btn_Save");
             phone.Wait();
             Assert.Equal("301 Green,302 Amber,304 Green,305 Amber,306 Red", Responses());
+            Assert.Equal(1, Scalar<int>("SELECT AssetStatusID FROM Asset WHERE AssetID = 70"));
         }
 
         [Fact]
@@ -213,7 +217,7 @@ namespace Eldavel.Tests
             phone.Wait();
             Assert.Equal("301 Red,302 Amber,304 Green,305 Amber,306 Red", Responses());
 
-            Reopen();
+            Exec("UPDATE Task SET TaskStatusID = 0 WHERE TaskID = 101");
             screen = Open(phone);
             Assert.Contains("txtAnswer EditText \"60\"\n", screen.Replace("\r", ""));
             On(phone, "type", "Describe where", "", 1);
