@@ -544,6 +544,15 @@ namespace Device
             {
                 text += " " + timePicker.Hour.ToString("00", CultureInfo.InvariantCulture) + ":" + timePicker.Minute.ToString("00", CultureInfo.InvariantCulture);
             }
+            if (view is ImageView image && (image.ImageBitmap != null || image.ImageResource != 0))
+            {
+                text += image.ImageBitmap != null ? " image " + image.ImageBitmap.Width + "x" + image.ImageBitmap.Height
+                    : " image " + (Layouts.Name(image.ImageResource) ?? image.ImageResource.ToString(CultureInfo.InvariantCulture));
+            }
+            if (view.Background is Android.Graphics.Drawables.ColorDrawable background && (background.Color.ToArgb() & unchecked((int)0xFF000000)) != 0)
+            {
+                text += " bg=#" + (background.Color.ToArgb() & 0xFFFFFF).ToString("X6", CultureInfo.InvariantCulture);
+            }
             if (view is SignaturePadView pad)
             {
                 text += " " + pad.Points.Length + " points";

@@ -91,10 +91,12 @@ namespace Android.Views
 
         public void SetBackgroundColor(Android.Graphics.Color color)
         {
+            Background = new Android.Graphics.Drawables.ColorDrawable(color);
         }
 
         public void SetBackgroundResource(int resid)
         {
+            Background = new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(StandIn.Layouts.Color(resid)));
         }
 
         public Android.Graphics.Drawables.Drawable Background { get; set; }

@@ -281,12 +281,23 @@ namespace Android.Widget
         {
         }
 
+        /// <summary>
+        /// What the view shows (stand-in state for the device): a bitmap, or the drawable resource id (0 = none).
+        /// </summary>
+        public Bitmap ImageBitmap { get; private set; }
+
+        public int ImageResource { get; private set; }
+
         public void SetImageBitmap(Bitmap bm)
         {
+            ImageBitmap = bm;
+            ImageResource = 0;
         }
 
         public void SetImageResource(int resId)
         {
+            ImageBitmap = null;
+            ImageResource = resId;
         }
 
         public void SetScaleType(ScaleType scaleType)

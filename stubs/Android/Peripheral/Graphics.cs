@@ -215,4 +215,14 @@ namespace Android.Graphics.Drawables
     public abstract class Drawable
     {
     }
+
+    public class ColorDrawable : Drawable
+    {
+        public ColorDrawable(Color color)
+        {
+            Color = color;
+        }
+
+        public Color Color { get; }
+    }
 }
