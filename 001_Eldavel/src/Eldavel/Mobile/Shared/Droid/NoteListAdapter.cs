@@ -63,13 +63,13 @@ namespace Eldavel.Mobile.Shared.Droid
             FileInfo[] files = d.GetFiles("*.txt"); //Getting Text files
             int fileCount = files.Count();
             // Walks the files backwards, so the last file returned gets the highest NoteID and is
-            // listed first.
+            // listed first. Ids start at 1, as in the database: the list opens id 0 as a new note.
             for (int i = fileCount - 1; i >= 0; i--)
             {
                 _notes.Add(new Notes
                 {
                     FullFileName = files[i].Name,
-                    NoteID = i,
+                    NoteID = i + 1,
                     Note = File.ReadAllText(files[i].FullName)
                 });
             }

@@ -47,7 +47,7 @@ namespace Eldavel.Mobile.Shared.Droid
                     // A missing entityid starts the editor with no extras, so it opens as a new
                     // note with no entity.
                     if (_entityId == null)
-                        StartActivity(typeof(NoteActivity));
+                        StartActivityForResult(new Intent(this, typeof(NoteActivity)), Constants.ACT_NOTEACTIVITY);
                     else
                         StartNoteActivity();
                 }
@@ -80,7 +80,7 @@ namespace Eldavel.Mobile.Shared.Droid
         void ImgAdd_Click(object sender, System.EventArgs e)
         {
             if (_entityId == null)
-                StartActivity(typeof(NoteActivity));
+                StartActivityForResult(new Intent(this, typeof(NoteActivity)), Constants.ACT_NOTEACTIVITY);
             else
                 StartNoteActivity();
         }
