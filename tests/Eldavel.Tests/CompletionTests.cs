@@ -9,7 +9,7 @@ namespace Eldavel.Tests
 {
     public class CompletionTests
     {
-        const string Red = "bg=#FFD32F2F";
+        const string Red = "bg=#D32F2F";
 
         /// <summary>
         /// Runs "verb #N rest" on the view whose screen line holds the text (offset: that many views further on).

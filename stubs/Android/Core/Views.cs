@@ -89,18 +89,14 @@ namespace Android.Views
 
         public IBinder WindowToken => null;
 
-        /// <summary>
-        /// The colour last set by SetBackgroundColor (null: none); the device shows it.
-        /// </summary>
-        public Android.Graphics.Color? BackgroundColor { get; private set; }
-
         public void SetBackgroundColor(Android.Graphics.Color color)
         {
-            BackgroundColor = color;
+            Background = new Android.Graphics.Drawables.ColorDrawable(color);
         }
 
         public void SetBackgroundResource(int resid)
         {
+            Background = new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(StandIn.Layouts.Color(resid)));
         }
 
         public Android.Graphics.Drawables.Drawable Background { get; set; }
