@@ -5,5 +5,6 @@ namespace Eldavel.Mobile.Shared.Models
     /// </summary>
     public class ContactType
     {
+        public string Description { get; set; }
     }
 }

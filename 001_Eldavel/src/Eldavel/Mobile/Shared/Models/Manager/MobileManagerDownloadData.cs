@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Eldavel.Mobile.Shared.Models.Manager.ApiModel;
+
 namespace Eldavel.Mobile.Shared.Models.Manager
 {
     /// <summary>
@@ -5,5 +8,7 @@ namespace Eldavel.Mobile.Shared.Models.Manager
     /// </summary>
     public class MobileManagerDownloadData
     {
+        public List<NotificationServiceModel> Notifications { get; set; }
+        public List<TrainingTable> Training { get; set; }
     }
 }

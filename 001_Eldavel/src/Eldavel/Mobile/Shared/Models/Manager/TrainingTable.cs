@@ -1,3 +1,5 @@
+using System;
+
 namespace Eldavel.Mobile.Shared.Models.Manager
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace Eldavel.Mobile.Shared.Models.Manager
     /// </summary>
     public class TrainingTable
     {
+        public int CourseID { get; set; }
+        public string CourseName { get; set; }
+        public int Status { get; set; }
+        public Guid Token { get; set; }
     }
 }

@@ -4,14 +4,19 @@ namespace Eldavel.Mobile.Shared.Models.Manager.ApiModel
 {
     public class NotificationContentInfo
     {
+        public string Title { get; set; }
+        public string Content { get; set; }
     }
 
     public class NotificationContentInfoParam
     {
+        public Guid NotificationId { get; set; }
     }
 
     public class NotificationServiceModel
     {
+        public Guid NotificationId { get; set; }
+        public string Title { get; set; }
     }
 
     /// <summary>

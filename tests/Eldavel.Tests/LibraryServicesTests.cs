@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Widget;
+using Eldavel.Mobile.Shared;
+using Eldavel.Mobile.Shared.Api;
+using Eldavel.Mobile.Shared.Droid;
+using Eldavel.Mobile.Shared.Models;
+using Eldavel.Mobile.Shared.Models.Manager;
+using Eldavel.Mobile.Shared.Models.Manager.ApiModel;
+using StandIn;
+
+namespace Eldavel.Tests
+{
+    public class LibraryServicesTests
+    {
+        static readonly Guid NotificationId = Guid.Parse("3f2b8c1e-6d4a-4f0e-9b7a-1c5d2e8f4a10");
+        static readonly Guid CourseToken = Guid.Parse("9a7e4d2c-1b3f-4e6a-8c5d-2f0b7e9a1c34");
+
+        static T Run<T>(Func<Task<T>> call) => Task.Run(call).GetAwaiter().GetResult();
+
+        static int KeptCourseStatuses(Guid token)
+        {
+            using var db = new SQLiteConnection(AppSettings.DbPath);
+            return db.ExecuteScalar<int>("SELECT COUNT(*) FROM UserCourseStatus WHERE Token = ?", token.ToString());
+        }
+
+        [Fact]
+        public void ManagerDownloadTrainingAndCourseTrace()
+        {
+            using var phone = new Phone();
+            var sync = new ManagerSyncService();
+            var latest = (MobileManagerDownloadData)Run(() => sync.GetLatestTasksAsync(null, null)).Result;
+            Assert.Equal(NotificationId, latest.Notifications.Single().NotificationId);
+            Assert.Equal("Legionella awareness", latest.Training.Single().CourseName);
+            Assert.Empty(((MobileManagerDownloadData)Run(() => sync.GetLatestTasksAsync("2026-12-12T09:00:00", null)).Result).Notifications);
+
+            var course = Run(ManagerService.GetMyTrainingAsync).Result.Single();
+            Assert.Equal(CourseToken, course.Token);
+            Assert.False(Run(() => ManagerService.GetIsCourseComplete(course.CourseID)).Result);
+            Assert.True(Run(() => ManagerService.SendCompletedCourseAsync(course.Token, course.CourseID, "cmi.core.lesson_status=passed")));
+            Assert.True(Run(() => ManagerService.GetIsCourseComplete(course.CourseID)).Result);
+            Assert.Contains("lesson_status=passed", phone.Store);
+            Assert.Equal(0, KeptCourseStatuses(course.Token));
+        }
+
+        [Fact]
+        public void CourseTraceIsKeptLocallyWhenTheServerIsUnreachableOrRefuses()
+        {
+            using var phone = new Phone();
+            var unknown = Guid.NewGuid();
+            Assert.False(Run(() => ManagerService.SendCompletedCourseAsync(unknown, 1, "cmi.core.lesson_status=passed")));
+            Assert.Equal(1, KeptCourseStatuses(unknown));
+
+            AppSettings.AppSpecificConfig.ElearningUrl = "http://127.0.0.1:9/";
+            try
+            {
+                Assert.False(Run(() => ManagerService.SendCompletedCourseAsync(CourseToken, 1, "cmi.core.lesson_status=passed")));
+            }
+            finally
+            {
+                AppSettings.AppSpecificConfig.ElearningUrl = null;
+            }
+            Assert.Equal(1, KeptCourseStatuses(CourseToken));
+            Assert.DoesNotContain("lesson_status", phone.Store);
+        }
+
+        [Fact]
+        public void NotificationSystemAndRegistrationCalls()
+        {
+            using var phone = new Phone();
+            Assert.Equal("New tasks issued", Run(() => NotificationService.GetNotification(NotificationId)).Result.Title);
+            Assert.Equal("{\"TaskIDs\":[101,102,103]}", Run(() => NotificationService.GetNotificationAdditionaldata(NotificationId)).Result);
+            var details = Run(() => NotificationService.GetNotificationContentDetails(new NotificationContentInfoParam { NotificationId = NotificationId })).Result;
+            Assert.StartsWith("Hello [__RECIPIENTNAME]", details.Content);
+            Assert.False(Run(() => NotificationService.GetNotification(Guid.NewGuid())).Success);
+
+            var token = new App_NotificationToken { Token = "push-1", CreatedDatetime = new DateTime(2026, 12, 1, 9, 30, 0), DeviceOs = "Android", DeviceVersion = "14", DeviceName = "Pixel" };
+            Assert.Equal(1, Run(() => NotificationService.AddAppNotificationToken(token)).Result);
+            Assert.Contains("\"CreatedDatetime\": \"2026-12-01T09:30:00\"", phone.Store);
+
+            // Content from another server: the default API address is dead, the one passed is used.
+            var apiUrl = AppSettings.AppSpecificConfig.ApiUrl;
+            AppSettings.AppSpecificConfig.ApiUrl = "http://127.0.0.1:9/";
+            try
+            {
+                Assert.False(Run(SystemService.GetCanConnectAsync).Success);
+                Assert.Contains("TaskIDs", Run(() => NotificationService.GetContent("api/mobilemanager/getnotificationadditionaldata/" + NotificationId, phone.Url)).Result);
+            }
+            finally
+            {
+                AppSettings.AppSpecificConfig.ApiUrl = apiUrl;
+            }
+
+            Assert.True(Run(SystemService.GetCanConnectAsync).Result);
+            Assert.Equal("Asset not found on site", Run(SystemService.GetRejectReasonsAsync).Result.Last().Description);
+            Assert.Equal(new[] { "Email", "Phone" }, Run(SystemService.GetContactTypesAsync).Result.Select(c => c.Description));
+
+            Assert.Equal((int)ErrorCode.ACCNEVERBEENSIGNEDIN, Run(() => RegistrationService.ForgottenPasswordAsync("new@example.com")).ErrorCode);
+            AppSettings.Initialize(new AppConfig { App = Apps.LIMS, DatabaseFileName = AppSettings.DatabaseFileName });
+            try
+            {
+                Assert.Equal((int)ErrorCode.ACCNEVERBEENSIGNEDIN_LIMS, Run(() => RegistrationService.ForgottenPasswordAsync("new@example.com")).ErrorCode);
+                Assert.True(Run(() => RegistrationService.ForgottenPasswordAsync("user@example.com")).Result);
+            }
+            finally
+            {
+                AppSettings.Initialize(new AppConfig { App = Apps.TaskManager, DatabaseFileName = AppSettings.DatabaseFileName });
+            }
+        }
+    }
+}
