@@ -111,5 +111,95 @@ namespace Eldavel.Tests
                 AppSettings.Initialize(new AppConfig { App = Apps.TaskManager, DatabaseFileName = AppSettings.DatabaseFileName });
             }
         }
+
+        sealed class MainScreen : ISyncActivity
+        {
+            public ActivityList Started = ActivityList.Synchronisation;
+
+            public void StartAct(Activity parentActivity, ActivityList activityToStart) => Started = activityToStart;
+        }
+
+        static void Await(Task task)
+        {
+            while (!task.IsCompleted)
+                Host.WaitIdle(TimeSpan.FromSeconds(10));
+            task.GetAwaiter().GetResult();
+        }
+
+        [Fact]
+        public void ExportZipsTheBackupAndImportRestoresIt()
+        {
+            using var phone = new Phone();
+            Directory.CreateDirectory(Path.Combine(AppSettings.PicturesPath, "Task101"));
+            File.WriteAllText(Path.Combine(AppSettings.PicturesPath, "Task101", "a.jpg"), "jpeg");
+            File.WriteAllText(Path.Combine(AppSettings.PicturesPath, "notes.txt"), "text");
+            Directory.CreateDirectory(AppSettings.LogFileDir);
+            File.WriteAllText(Path.Combine(AppSettings.LogFileDir, "20261201.log"), "log");
+
+            Await(FileService.ExportData(Host.Top));
+            Assert.False(Directory.Exists(AppSettings.DBBackupPath));
+            Assert.Contains("Success", Host.Toasts);
+            var parent = Path.GetDirectoryName(AppSettings.DBBackupPath);
+            using (var zip = ZipFile.OpenRead(Path.Combine(parent, AppSettings.BackUpFileName)))
+                Assert.Equal(new[] { "Eldavel.db", "Logs/20261201.log" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal));
+            using (var zip = ZipFile.OpenRead(Path.Combine(parent, AppSettings.BackUpPicFileName)))
+                Assert.Equal("Pictures/Task101/a.jpg", zip.Entries.Single().FullName);
+
+            var main = new MainScreen();
+            Util.Isync = main;
+            FileService.ImportData(Host.Top);
+            Assert.Contains("Add files on this folder " + AppSettings.DBBackupPath, Host.Toasts);
+            Assert.True(Directory.Exists(Path.Combine(AppSettings.DBBackupPath, AppSettings.PictureFileName)));
+            Assert.Equal(ActivityList.Synchronisation, main.Started);
+
+            ZipFile.ExtractToDirectory(Path.Combine(parent, AppSettings.BackUpFileName), AppSettings.DBBackupPath);
+            ZipFile.ExtractToDirectory(Path.Combine(parent, AppSettings.BackUpPicFileName), AppSettings.DBBackupPath, true);
+            using (var db = new SQLiteConnection(AppSettings.DbPath))
+                db.Execute("DELETE FROM LocalUser");
+            Directory.Delete(AppSettings.PicturesPath, true);
+            FileService.ImportData(Host.Top);
+            Assert.Equal(ActivityList.Main, main.Started);
+            Assert.Equal("jpeg", File.ReadAllText(Path.Combine(AppSettings.PicturesPath, "Task101", "a.jpg")));
+            using (var db = new SQLiteConnection(AppSettings.DbPath))
+                Assert.Equal("user@example.com", db.ExecuteScalar<string>("SELECT Email FROM LocalUser"));
+        }
+
+        static string Shown(DateTime from, DateTime? to = null)
+        {
+            static string Day(DateTime d) => $"{d:MMMM} {d.Day}, {d:yyyy}";
+            return "txtDateRange TextView \"" + Day(from) + (to == null ? "" : " - " + Day(to.Value)) + "\"";
+        }
+
+        [Fact]
+        public void DateRangeScreenAppliesEachRangeAndTheCustomOne()
+        {
+            using var phone = new Phone(signIn: false, start: "DateRangeListActivity");
+            var today = DateTime.Today;
+            var monthStart = new DateTime(today.Year, today.Month, 1);
+            Assert.Contains(Shown(today), phone.Do("screen"));
+
+            var expected = new[] { Shown(today), Shown(today.AddDays(-1)), Shown(today.AddDays(-6), today), Shown(today.AddDays(-29), today),
+                Shown(monthStart, today), Shown(monthStart.AddMonths(-1), monthStart.AddDays(-1)) };
+            string[] labels = { "Today", "Yesterday", "Last 7 Days", "Last 30 Days", "This Month", "Last Month" };
+            for (int i = 0; i < expected.Length; i++)
+            {
+                phone.Do("tap txtDateRange");
+                phone.Do("item lstDateRange " + i);
+                Assert.Contains(expected[i], phone.Do("tap btnApply"));
+                Assert.Matches(labels[i] + "\"\\s+#\\d+ imgRightArrow", phone.Do("tap imgDownArrow"));
+                phone.Do("tap btnCancel");
+            }
+
+            phone.Do("tap imgCalendar");
+            Assert.Contains("txtTitle TextView \"From Date\"", phone.Do("item lstDateRange 6"));
+            Assert.Contains("\"To Date\"", phone.Do("date datepicker 2026-03-10"));
+            Assert.Contains("The to date cannot be before the from date", phone.Do("date datepicker 2026-03-09"));
+            phone.Do("dialog positive");
+            Assert.Contains(Shown(new DateTime(2026, 3, 10), new DateTime(2026, 3, 10)), phone.Do("date datepicker 2026-03-10"));
+
+            phone.Do("tap txtDateRange");
+            phone.Do("item lstDateRange 1");
+            Assert.Contains(Shown(new DateTime(2026, 3, 10), new DateTime(2026, 3, 10)), phone.Do("tap btnCancel"));
+        }
     }
 }
