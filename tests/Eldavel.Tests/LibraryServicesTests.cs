@@ -201,5 +201,36 @@ namespace Eldavel.Tests
             phone.Do("item lstDateRange 1");
             Assert.Contains(Shown(new DateTime(2026, 3, 10), new DateTime(2026, 3, 10)), phone.Do("tap btnCancel"));
         }
+
+        [Fact]
+        public void TwoChoiceControlReportsTheOptionAndItsRecommendation()
+        {
+            using var phone = new Phone(signIn: false, start: "DateRangeListActivity");
+            var response = new ResponseItem
+            {
+                Options = new() { new Option { Text = "No", Value = "NO", Recommendation = "Flush the outlet weekly" }, new Option { Text = "Yes", Value = "YES" } },
+                Validation = new Validation { Mandatory = true }
+            };
+            var control = new CustomRadioButton(Host.Top, " Is the outlet in regular use? ", response) { Tag = 203 };
+            var events = new System.Collections.Generic.List<string>();
+            control.OptionEvent += (tag, option) => events.Add(tag + "=" + option.Value);
+            control.RecommendationsEvent += r => events.Add(r.Tag + ":" + r.Recommendation);
+            Host.Top.SetContentView(control);
+            Assert.False(control.IsValidate);
+
+            string screen = phone.Do("check rbtnPositive");
+            Assert.Contains("txtQuestion TextView \"Is the outlet in regular use?\"", screen);
+            Assert.Equal(new[] { "203=YES", "203:" }, events);
+            Assert.True(control.IsValidate);
+            phone.Do("check rbtnNegative");
+            Assert.Equal(new[] { "203=YES", "203:", "203=NO", "203:Flush the outlet weekly" }, events);
+
+            control.ReadOnly = true;
+            Assert.Contains("rbtnPositive RadioButton \"Yes\" [ ] disabled", phone.Do("check rbtnPositive"));
+            Assert.Equal(4, events.Count);
+
+            response.Validation.Mandatory = false;
+            Assert.True(new CustomRadioButton(Host.Top, "Optional", response).IsValidate);
+        }
     }
 }
