@@ -20,7 +20,22 @@ namespace Eldavel.Tests
         static readonly Guid NotificationId = Guid.Parse("3f2b8c1e-6d4a-4f0e-9b7a-1c5d2e8f4a10");
         static readonly Guid CourseToken = Guid.Parse("9a7e4d2c-1b3f-4e6a-8c5d-2f0b7e9a1c34");
 
-        static T Run<T>(Func<Task<T>> call) => Task.Run(call).GetAwaiter().GetResult();
+        /// <summary>
+        /// Runs the call outside the device's UI context (the test thread), as a background caller would.
+        /// </summary>
+        static T Run<T>(Func<Task<T>> call)
+        {
+            var ui = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                return call().GetAwaiter().GetResult();
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(ui);
+            }
+        }
 
         static int KeptCourseStatuses(Guid token)
         {
@@ -231,6 +246,27 @@ namespace Eldavel.Tests
 
             response.Validation.Mandatory = false;
             Assert.True(new CustomRadioButton(Host.Top, "Optional", response).IsValidate);
+        }
+
+        [Fact]
+        public void LibraryExampleRunsAgainstTheServer()
+        {
+            using var phone = new Phone(signIn: false);
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                var main = System.Reflection.Assembly.Load("LibraryExample").EntryPoint;
+                Assert.Equal(0, Run(() => Task.FromResult(main.Invoke(null, new object[] { new[] { phone.Url + "/", Path.Combine(phone.Folder, "example") } }))));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("Signed in: Sam Taylor (person 1, organisation 10), stored: True", output.ToString());
+            Assert.Contains("trace sent: True, complete True", output.ToString());
+            Assert.Contains("Course traces kept locally: 1", output.ToString());
         }
     }
 }
