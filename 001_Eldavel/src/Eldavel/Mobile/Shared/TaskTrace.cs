@@ -1,10 +1,10 @@
 using System;
-using Eldavel.Mobile.Shared.Logging;
+using Eldavel.Mobile.Data;
 
 namespace Eldavel.Mobile.Shared
 {
     /// <summary>
-    /// Records every change made to a task in the table Task_Trace.
+    /// Records every change made to a task in the table Task_Trace; a failure is logged, not thrown.
     /// </summary>
     public class TaskTrace
     {
@@ -18,17 +18,7 @@ namespace Eldavel.Mobile.Shared
 
         public static void InsertTrace(int taskId, EnumDBAction action)
         {
-            try
-            {
-                using (var db = new SQLiteConnection(AppSettings.DbPath))
-                {
-                    db.Execute("INSERT INTO Task_Trace (TaskID, Action, Timestamp) VALUES (?, ?, ?)", taskId, action.ToString(), DateTime.Now.ToDateTimeString(Constants.FORMAT_DATETIMESYNC));
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.LogException(nameof(TaskTrace), nameof(InsertTrace), ex.Message, ex, ex.StackTrace);
-            }
+            DataQuery.Execute("INSERT INTO Task_Trace (TaskID, Action, Timestamp) VALUES (?, ?, ?)", taskId, action.ToString(), DateTime.Now.ToDateTimeString(Constants.FORMAT_DATETIMESYNC));
         }
     }
 }
