@@ -42,6 +42,9 @@ namespace Eldavel.Tests
             Assert.Null(DataService.ExecuteQuery<Asset>("SELECT * FROM Asset WHERE AssetID = 999"));
             DataService.ExecuteDelete(asset);
             Assert.Equal(0, N("SELECT COUNT(*) FROM Asset"));
+            DataService.ExecuteInsert(asset);
+            DataService.ExecuteDelete<Asset>(asset.AssetID);
+            Assert.Equal(0, N("SELECT COUNT(*) FROM Asset"));
             Assert.Equal(0, DataService.ExecuteInsert<Asset>(null));
 
             // Repairs: the missing table or column is added and the statement runs again.
@@ -55,9 +58,14 @@ namespace Eldavel.Tests
             Sql("INSERT INTO Map_Task_Photo (PhotoId, TaskId, EntityId) VALUES (1, 101, 1070)");
             Assert.Equal(1, N("SELECT COUNT(*) FROM Map_Task_Photo"));
             Assert.Null(DataService.ExecuteQuery<Eldavel.Mobile.Models.Common.IntCast>("SELECT NoteId AS PropInt FROM Map_Task_Note"));
-            DataService.ExecuteInsert(new Asset { Name = "Shower", IsAssetExist = true });
+            // The first call after a repair returns the result of the statement run again.
+            Sql("INSERT INTO Asset (Name) VALUES ('Basin')");
+            Assert.Equal("Basin", Assert.Single(DataService.ExecuteQuery<Asset>("SELECT * FROM Asset WHERE IsAssetExist = 0")).Name);
+            Assert.Equal(1, N("SELECT COUNT(*) FROM Asset WHERE IsAssetComplete = 0"));
+            using (var db = new SQLiteConnection(AppSettings.DbPath))
+                db.Execute("ALTER TABLE Asset DROP COLUMN IsAssetExist");
+            Assert.Equal(1, DataService.ExecuteInsert(new Asset { Name = "Shower", IsAssetExist = true }));
             Assert.Equal(1, N("SELECT COUNT(*) FROM Asset WHERE Name = 'Shower' AND IsAssetExist = 1"));
-            N("SELECT COUNT(IsAssetComplete) FROM Asset");
             using (var db = new SQLiteConnection(AppSettings.DbPath))
                 Assert.True(db.GetTableInfo("Map_Task_Note").Count > 0 && db.GetTableInfo("Asset").Any(c => c.Name == "IsAssetComplete"));
         }

@@ -44,10 +44,10 @@ namespace Eldavel.Mobile.Data
             }
             catch (Exception ex)
             {
-                // HandleException repairs known schema gaps, then the insert runs again. The
-                // outcome of that second attempt is not what this call returns.
+                // HandleException repairs known schema gaps, then the insert runs again and its
+                // outcome is returned.
                 if (HandleException(ex))
-                    ExecuteInsert<T>(insertObj);
+                    return ExecuteInsert<T>(insertObj);
 
                 return 0;
             }
@@ -144,7 +144,7 @@ namespace Eldavel.Mobile.Data
             }
             using (var db = new SQLiteConnection(AppSettings.DbPath))
             {
-                db.Delete(deleteObj);
+                db.Delete<T>(deleteObj);
                 db.Commit();
             }
         }
@@ -182,7 +182,7 @@ namespace Eldavel.Mobile.Data
                 try
                 {
                     if (HandleException(ex))
-                        ExecuteQuery<T>(query);
+                        return ExecuteQuery<T>(query);
                 }
                 catch (Exception e) { return null; }
                 return null;
@@ -223,7 +223,7 @@ namespace Eldavel.Mobile.Data
                 try
                 {
                     if (HandleException(ex))
-                        ExecuteScalar<T>(query);
+                        return ExecuteScalar<T>(query);
                 }
                 catch (Exception e) { return default(T); }
                 return default(T);
