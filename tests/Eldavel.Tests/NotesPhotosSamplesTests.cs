@@ -238,8 +238,11 @@ namespace Eldavel.Tests
             phone.Do("draw 10,10 50,50 90,20");
             phone.Do("tap Btn_Save");
             phone.Wait();
-            SyncService.Instance.RunSynchronizeAsync();
-            phone.Wait();
+            var sync = SyncService.Instance.RunSynchronizeAsync();
+            while (!sync.IsCompleted)
+            {
+                phone.Wait();
+            }
 
             var store = Newtonsoft.Json.Linq.JObject.Parse(phone.Store);
             var asset = store["Uploads"].Select(u => u["Upload"]).SelectMany(u => u is Newtonsoft.Json.Linq.JArray a ? a.ToArray() : new[] { u })

@@ -123,8 +123,9 @@ namespace StandIn
         }
 
         /// <summary>
-        /// Runs the UI thread until no work is posted, no async handler of the app is still running, and this has
-        /// held for 200 ms (background tasks post back on the UI thread). False when the timeout passes first.
+        /// Runs the UI thread until no work is posted or queued on the thread pool, no async handler of the app is
+        /// still running, and this has held for 200 ms (background tasks post back on the UI thread). False when the
+        /// timeout passes first.
         /// </summary>
         public static bool WaitIdle(TimeSpan timeout)
         {
@@ -138,7 +139,7 @@ namespace StandIn
                 {
                     ran = true;
                 }
-                if (ran || Ui.Operations > 0)
+                if (ran || Ui.Operations > 0 || ThreadPool.PendingWorkItemCount > 0)
                 {
                     quietSince = watch.Elapsed;
                 }
