@@ -72,6 +72,9 @@ namespace Eldavel.Tests
             On(phone, "select", "\"Good\"", "2");
             On(phone, "check", "\"Leak\"");
             On(phone, "type", "Describe where", "Under the sink", 1);
+            // Cleared and typed again, the same value is still the answer.
+            On(phone, "type", "Hot water", "45", 1);
+            On(phone, "type", "Hot water", "", 1);
             On(phone, "type", "Hot water", "45", 1);
             On(phone, "check", "\"Restricted\"");
             phone.Do("type txtComment It's fine");
@@ -159,6 +162,8 @@ namespace Eldavel.Tests
             Assert.Contains("toast: The value cannot be more than 100", phone.Do("tap buttonSign"));
             On(phone, "type", "Hot water", "-1", 1);
             Assert.Contains("toast: The value cannot be less than 0", phone.Do("tap buttonSign"));
+            // A numeric answer with no validation rules passes.
+            Assert.True(new Android.Widget.CustomEditText(StandIn.Host.Top, "7", "Depth", 5, new Eldavel.Mobile.Shared.Models.ResponseItem()).IsValidate);
             Assert.Contains("adjust the mixing valve", On(phone, "type", "Hot water", "45", 1));
             Assert.DoesNotContain("adjust the mixing valve", On(phone, "type", "Hot water", "55", 1));
             Assert.Contains("toast: Please answer this question", phone.Do("tap buttonSign"));

@@ -68,6 +68,17 @@ namespace Eldavel.Tests
             Assert.Equal(1, N("SELECT COUNT(*) FROM Asset WHERE Name = 'Shower' AND IsAssetExist = 1"));
             using (var db = new SQLiteConnection(AppSettings.DbPath))
                 Assert.True(db.GetTableInfo("Map_Task_Note").Count > 0 && db.GetTableInfo("Asset").Any(c => c.Name == "IsAssetComplete"));
+            // A repair that does not fix the error is not run again; an error no repair handles
+            // reaches the caller.
+            Assert.Null(DataService.ExecuteQuery<Asset>("SELECT IsAssetExist FROM Building"));
+            using (var locker = new SQLiteConnection(AppSettings.DbPath))
+            {
+                locker.Execute("BEGIN EXCLUSIVE");
+                Assert.Throws<SQLiteException>(() => DataService.ExecuteUpdate(asset));
+                Assert.Throws<SQLiteException>(() => DataService.ExecuteDelete(asset));
+                Assert.Throws<SQLiteException>(() => Sql("DELETE FROM Asset"));
+                locker.Execute("ROLLBACK");
+            }
         }
 
         [Fact]
@@ -102,6 +113,12 @@ namespace Eldavel.Tests
             string photo = Picture("p1.jpg");
             Sql("INSERT INTO Entity_Photo (EntityID, TaskID, ImageFileName, ImageExtension) VALUES (1070, 101, 'p1.jpg', 'jpg'), (1070, 106, 'gone.jpg', 'jpg')");
             Sql("INSERT INTO Entity_Note (EntityID, TaskID, Note) VALUES (1070, 101, 'Seen')");
+            // Rows mapped to a task (EntityID 1, TaskID 1): 106's go up with 101, 102's stay.
+            string mapped = Picture("m106.jpg");
+            Sql("INSERT INTO Entity_Photo (PhotoID, EntityID, TaskID, ImageFileName, ImageExtension) VALUES (11, 1, 1, 'm106.jpg', 'jpg'), (12, 1, 1, 'm102.jpg', 'jpg')");
+            Sql("INSERT INTO Entity_Note (NoteID, EntityID, TaskID, Note) VALUES (11, 1, 1, 'Later'), (12, 1, 1, 'Other')");
+            Sql("INSERT INTO Map_Task_Photo (PhotoId, TaskId, EntityId) VALUES (11, 106, 1070), (12, 102, 1071)");
+            Sql("INSERT INTO Map_Task_Note (NoteId, TaskId, EntityId) VALUES (11, 106, 1070), (12, 102, 1071)");
             Sql("INSERT INTO Asset_Response (AssetID, TaskObsID, Response, RagResult) VALUES (70, 301, '\"Good\"', 'Green'), (70, 302, '\"Leak\"', 'Amber')");
             Sql("INSERT INTO Asset_AttributeValue (AttributeValueID, AttributeValue, AssetID) VALUES (403, 'Acme', 70)");
             Sql("INSERT INTO Task_NoAccess (EntityID, ReasonID, Tag, MarkNoAccess) VALUES (1071, 1, '102', 0)");
@@ -115,9 +132,10 @@ namespace Eldavel.Tests
             Assert.Equal(101, item.Task.TaskID);
             Assert.Equal(106, Assert.Single(item.Task.AssociatedTasks).TaskID);
             var asset = item.Task.Asset;
-            Assert.False(string.IsNullOrEmpty(Assert.Single(asset.Photos).ImageContent));
+            Assert.Equal(new[] { "p1.jpg", "m106.jpg" }, asset.Photos.Select(p => p.ImageName));
+            Assert.All(asset.Photos, p => Assert.False(string.IsNullOrEmpty(p.ImageContent)));
             Assert.Equal(1, asset.MissedPhotoCount);
-            Assert.Equal("Seen", Assert.Single(asset.Notes).Note);
+            Assert.Equal(new[] { "Seen", "Later" }, asset.Notes.Select(n => n.Note));
             Assert.Equal(2, asset.AssetResponses.Length);
             Assert.Equal("Amber", asset.RAG);
             Assert.Equal("Acme", Assert.Single(asset.AttributeValues).AttributeValue);
@@ -130,9 +148,10 @@ namespace Eldavel.Tests
             Assert.Contains("MonitoringVisit/SendCompleted/V2", phone.Store);
             LvmSyncData.DeleteAssociatedFiles(item);
             LvmSyncData.DeleteUploadItemData(item);
-            Assert.False(File.Exists(photo));
+            Assert.False(File.Exists(photo) || File.Exists(mapped));
             Assert.Equal(new[] { 102, 103, 105 }, LvmSyncData.GetTaskIds().OrderBy(x => x));
-            foreach (string table in new[] { "Entity_Photo", "Entity_Note", "Task_NoAccess", "Signature", "Map_Signature_Task", "Asset_Request" })
+            Assert.Equal((1, 12, 1, 12), (N("SELECT COUNT(*) FROM Entity_Photo"), N("SELECT PhotoID FROM Entity_Photo"), N("SELECT COUNT(*) FROM Entity_Note"), N("SELECT NoteID FROM Entity_Note")));
+            foreach (string table in new[] { "Task_NoAccess", "Signature", "Map_Signature_Task", "Asset_Request" })
                 Assert.Equal(0, N("SELECT COUNT(*) FROM " + table));
             Assert.Equal(0, N("SELECT COUNT(*) FROM Asset_Response") + N("SELECT COUNT(*) FROM Map_TaskObservation WHERE TaskID = 101"));
             Assert.Equal(0, N("SELECT COUNT(*) FROM Asset_Sample WHERE AssetID = 70") + N("SELECT COUNT(*) FROM Asset_AttributeValue WHERE AssetID = 70"));
@@ -291,6 +310,7 @@ namespace Eldavel.Tests
             Assert.False(sync.HasPendingUploads());
             Assert.Empty(sync.UploadItems);
 
+            Assert.False(new Lims.LIMSDownloadData().HasData());
             Assert.True(LIMSUtil.IsClientLogged);
             Assert.False(LIMSUtil.IsOrgSelected);
             LIMSUtil.UpdateSelectedClient(1);

@@ -129,11 +129,24 @@ namespace Eldavel.Tests
 
             // The 640x480 picture is shown scaled down and turned upright.
             Assert.Contains("imgEnlarge ImageView image 240x320", phone.Do("item galleryList 0"));
+            // Without its image data (only the EXIF block is left), the photo fails to load and
+            // the progress dialog closes.
+            byte[] jpeg = File.ReadAllBytes(file);
+            phone.Do("back");
+            File.WriteAllBytes(file, jpeg[..(4 + (jpeg[4] << 8 | jpeg[5]))]);
+            string broken = phone.Do("item galleryList 0");
+            Assert.Contains("toast: The photo could not be loaded", broken);
+            Assert.DoesNotContain("ProgressDialog", broken);
             Assert.Contains("Delete Photo", phone.Do("tap btnImgPhotoDelete"));
             phone.Do("dialog positive");
             Assert.Empty(Rows<EntityPhoto>("SELECT * FROM Entity_Photo WHERE EntityID = 1072"));
             Assert.False(File.Exists(file));
             Assert.Contains("txtPhotoCount TextView \"0 Photos\"", phone.Do("back"));
+
+            // Opened without an entity, the list still starts the camera and then shows its
+            // empty-list message.
+            Host.Start(typeof(PhotoListActivity));
+            Assert.Contains("NoImage", phone.Do("screen"));
         }
 
         [Fact]

@@ -127,7 +127,7 @@ namespace Eldavel.Tests
             Assert.Contains("Please enter your e-mail address", phone.Do("tap btnResetPassword"));
             phone.Do("type txtUsername user@example");
             Assert.Contains("Please enter a valid e-mail address", phone.Do("tap btnResetPassword"));
-            foreach (var (email, message) in new[] { ("nobody@example.com", "No account was found for this e-mail address"),
+            foreach (var (email, message) in new[] { ("nobody@example.info", "No account was found for this e-mail address"),
                 ("locked@example.com", "This account is locked"), ("retired@example.com", "This account has been retired") })
             {
                 phone.Do("type txtUsername " + email);

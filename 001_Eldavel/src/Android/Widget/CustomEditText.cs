@@ -40,7 +40,7 @@ namespace Android.Widget
         /// Blank answers to optional questions always pass. Otherwise the numeric or the text rules
         /// run, and those write ErrorMessage as a side effect.
         /// </summary>
-        public bool IsValidate => !_response.Validation.Mandatory && _txtAnswer.Text.IsNullOrEmpty() || (_type == 5 ? ValidateInteger() : ValidateText());
+        public bool IsValidate => _response.Validation?.Mandatory != true && _txtAnswer.Text.IsNullOrEmpty() || (_type == 5 ? ValidateInteger() : ValidateText());
 
         public bool ReadOnly
         {
@@ -251,7 +251,8 @@ namespace Android.Widget
                 if (data.IsNullOrEmpty() == false)
                 {
                     // Setting Text below triggers this handler again; the match with _before ends
-                    // that re-entry.
+                    // that re-entry. A cleared box empties _before, so the same value typed again
+                    // is reported.
                     if (_before.StringEquals(data)) return;
 
                     // Unparseable input is reverted to the last value that parsed. A single bad
@@ -281,6 +282,8 @@ namespace Android.Widget
                         _txtAnswer.SetSelection(_before.Length);
                     }
                 }
+                else
+                    _before = string.Empty;
 
                 // An empty numeric answer, or a question with no threshold, is always rated green.
                 var threshold = _response?.Validation?.Threshold;

@@ -105,8 +105,8 @@ namespace Android.Widget
 
             _layout.FindViewById<TextView>(Eldavel.Mobile.Shared.Droid.Resource.Id.txtQuestion).Text = question?.Trim();
 
-            // Tag is read while the constructor is still running, so its value must already be
-            // readable at that point.
+            // Tag is read while the constructor is still running, before a caller can set it, so
+            // the layout's id is 0 (Convert.ToInt32 of null). The caller sets the control's own Id.
             _layout.Id = Tag.ToInt32();
 
             negativeBtn.Text = _data[0].Text;

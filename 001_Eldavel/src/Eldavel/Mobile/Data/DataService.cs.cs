@@ -87,8 +87,8 @@ namespace Eldavel.Mobile.Data
             {
                 if (updateObj == null)
                 {
-                    // Thrown inside the try, so a null argument is absorbed by the catch below and
-                    // never reaches the caller.
+                    // Thrown inside the try; no repair matches it, so the catch below passes it on to
+                    // the caller.
                     throw new ArgumentException("Update object parameter must be set");
                 }
                 using (var db = new SQLiteConnection(AppSettings.DbPath))
@@ -101,6 +101,8 @@ namespace Eldavel.Mobile.Data
             {
                 if (HandleException(ex))
                     ExecuteUpdate<T>(updateObj);
+                else
+                    throw;
             }
         }
 
@@ -127,6 +129,8 @@ namespace Eldavel.Mobile.Data
             {
                 if (HandleException(ex))
                     ExecuteDelete<T>(deleteObj);
+                else
+                    throw;
             }
         }
 
@@ -251,9 +255,12 @@ namespace Eldavel.Mobile.Data
             }
             catch (Exception ex)
             {
-                // Errors never reach the caller. At most a schema repair and a rerun happen.
+                // A known schema gap is repaired and the statement runs again; any other error
+                // reaches the caller.
                 if (HandleException(ex))
                     ExecuteNonQuery(query);
+                else
+                    throw;
             }
         }
 
@@ -273,8 +280,8 @@ namespace Eldavel.Mobile.Data
 
         /// <summary>
         /// Matches SQLite error messages exactly and adds the missing table or column. Returning
-        /// true tells the caller to run its statement again. A change to the message text stops the
-        /// match.
+        /// true tells the caller to run its statement again; false (no match, or the repair failed)
+        /// tells it not to. A change to the message text stops the match.
         /// </summary>
         static bool HandleException(Exception ex)
         {
@@ -285,11 +292,11 @@ namespace Eldavel.Mobile.Data
                 {
                     try
                     {
-                        // Repair failures are swallowed and true is still returned, so the caller
-                        // retries either way. ExecuteNonQuery routes its own errors back here.
+                        // A failed repair returns false, so the caller does not run its statement
+                        // again.
                         DataService.ExecuteNonQuery("CREATE TABLE Map_Task_Photo (TaskPhotoId INTEGER PRIMARY KEY UNIQUE,PhotoId INTEGER, TaskId INTEGER, EntityId INTEGER);");
                     }
-                    catch { }
+                    catch { return false; }
                     return true;
                 }
 
@@ -300,7 +307,7 @@ namespace Eldavel.Mobile.Data
                     {
                         DataService.ExecuteNonQuery("CREATE TABLE Map_Task_Note (TaskNoteId INTEGER PRIMARY KEY UNIQUE, NoteId INTEGER, TaskId INTEGER, EntityId INTEGER);");
                     }
-                    catch { }
+                    catch { return false; }
                     return true;
                 }
 
@@ -313,7 +320,7 @@ namespace Eldavel.Mobile.Data
                         // Existing rows get 0.
                         DataService.ExecuteNonQuery("ALTER TABLE Asset ADD IsAssetExist BIT NOT NULL DEFAULT (0)");
                     }
-                    catch { }
+                    catch { return false; }
                     return true;
                 }
 
@@ -324,7 +331,7 @@ namespace Eldavel.Mobile.Data
                     {
                         DataService.ExecuteNonQuery("ALTER TABLE Asset ADD IsAssetComplete BIT NOT NULL DEFAULT (0)");
                     }
-                    catch { }
+                    catch { return false; }
                     return true;
                 }
 

@@ -250,8 +250,8 @@ namespace Eldavel.Mobile.Data
 			}
 			if( item.Task != null )
 			{
-				DataService.ExecuteNonQuery( $"DELETE FROM Entity_Photo WHERE EntityID = 1 AND TaskID = 1" );
-				DataService.ExecuteNonQuery( $"DELETE FROM Entity_Note WHERE EntityID = 1 AND TaskID = 1" );
+				DataService.ExecuteNonQuery( $"DELETE FROM Entity_Photo WHERE EntityID = 1 AND TaskID = 1 AND PhotoID IN (SELECT PhotoId FROM Map_Task_Photo WHERE TaskId IN ({TaskIDs( item.Task )}) AND EntityId = {item.Task.Asset.EntityID})" );
+				DataService.ExecuteNonQuery( $"DELETE FROM Entity_Note WHERE EntityID = 1 AND TaskID = 1 AND NoteID IN (SELECT NoteId FROM Map_Task_Note WHERE TaskId IN ({TaskIDs( item.Task )}) AND EntityId = {item.Task.Asset.EntityID})" );
 
 				DataService.ExecuteNonQuery( $"DELETE FROM Map_Task_Photo WHERE TaskId = {item.Task.TaskID} AND EntityId = {item.Task.Asset.EntityID}" );
 				DataService.ExecuteNonQuery( $"DELETE FROM Map_Task_Note WHERE TaskId = {item.Task.TaskID} AND EntityId = {item.Task.Asset.EntityID}" );
@@ -471,8 +471,8 @@ namespace Eldavel.Mobile.Data
 				List<UploadAssetResponse> assetResponses = DataService.ExecuteQuery<UploadAssetResponse>( $"SELECT ar.TaskObsID, Response AS ResponseJson, RagResult FROM Asset_Response ar INNER JOIN Map_TaskObservation mto ON mto.TaskObsID = ar.TaskObsID WHERE TaskID IN ({taskids}) AND AssetID = {asset.AssetID};" );
 				List<UploadAssetAttributeValue> attributeValues = DataService.ExecuteQuery<UploadAssetAttributeValue>( $"SELECT AttributeValueID, AttributeValue, AssetID FROM Asset_AttributeValue WHERE AssetID = {taskItem.AssetID}" );
 				List<UploadAssetSample> assetSamples = DataService.ExecuteQuery<UploadAssetSample>( $"SELECT SampleID, AssetID, AnalysisTypeID, DateOfSample, SampleResultID, DateOfResult, MatrixTypeId, Temperature FROM Asset_Sample WHERE AssetID = {taskItem.AssetID}" );
-				photos.AddRange( FormatePhoto( taskItem.TaskID, taskItem.EntityID ) );
-				notes.AddRange( FormateNote( taskItem.TaskID, taskItem.EntityID ) );
+				photos.AddRange( FormatePhoto( taskids, taskItem.EntityID ) );
+				notes.AddRange( FormateNote( taskids, taskItem.EntityID ) );
 				asset.Photos = photos.Any() ? photos.ToArray() : new UploadEntityPhoto[ 0 ];
 				asset.Notes = notes.Any() ? notes.ToArray() : new UploadEntityNote[ 0 ];
 				asset.AssetResponses = assetResponses != null ? assetResponses.ToArray() : new UploadAssetResponse[ 0 ];
@@ -513,9 +513,9 @@ namespace Eldavel.Mobile.Data
 		/// Gets the associated task photos.
 		/// </summary>
 		/// <returns>The associated task photos.</returns>
-		/// <param name="taskId">Task identifier.</param>
+		/// <param name="taskId">Task identifiers, comma separated.</param>
 		/// <param name="entityId">Entity identifier.</param>
-		private static List<UploadEntityPhoto> FormatePhoto( int taskId, int entityId )
+		private static List<UploadEntityPhoto> FormatePhoto( string taskId, int entityId )
 		{
 			return DataService.ExecuteQuery<UploadEntityPhoto>( $"SELECT ImageFileName AS ImageName, ImageExtension AS ImageType , Timestamp AS TimeStamp ,Null  AS ImageContent FROM Entity_Photo p JOIN Map_Task_Photo tp ON tp.PhotoId = p.PhotoID AND p.EntityID = 1 AND p.TaskID = 1 WHERE tp.TaskId in ({taskId}) AND tp.EntityId = {entityId}" ) ?? new List<UploadEntityPhoto>();
 		}
@@ -524,9 +524,9 @@ namespace Eldavel.Mobile.Data
 		/// Gets the associate task notes.
 		/// </summary>
 		/// <returns>The associate task notes.</returns>
-		/// <param name="taskId">Task identifier.</param>
+		/// <param name="taskId">Task identifiers, comma separated.</param>
 		/// <param name="entityId">Entity identifier.</param>
-		private static List<UploadEntityNote> FormateNote( int taskId, int entityId )
+		private static List<UploadEntityNote> FormateNote( string taskId, int entityId )
 		{
 			return DataService.ExecuteQuery<UploadEntityNote>( $"SELECT n.NoteID, tn.EntityID, Note, Timestamp FROM Entity_Note n JOIN Map_Task_Note tn ON tn.NoteId = n.NoteID AND n.EntityID = 1 AND n.TaskID = 1 WHERE tn.TaskId in ({taskId}) AND tn.EntityId = {entityId}" ) ?? new List<UploadEntityNote>();
 		}

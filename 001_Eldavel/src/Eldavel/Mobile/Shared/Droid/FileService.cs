@@ -43,7 +43,8 @@ namespace Eldavel.Mobile.Shared.Droid
             finally
             {
                 if (_dialog != null)
-                    _dialog.Hide();
+                    _dialog.Dismiss();
+                _dialog = null;
             }
         }
 
@@ -120,8 +121,8 @@ namespace Eldavel.Mobile.Shared.Droid
             var zipOutStream = new FileStream(destination, FileMode.Create);
             ZipOutputStream s = new ZipOutputStream(zipOutStream);
 
-            // A failing entry is logged and not rethrown, so the archive keeps the entries written
-            // before it and the export goes on.
+            // A failing entry is logged and rethrown, so the export stops before the backup folder
+            // is deleted and no success is reported.
             try
             {
                 foreach (var fileName in filenames)
@@ -138,6 +139,7 @@ namespace Eldavel.Mobile.Shared.Droid
             catch (Exception ex)
             {
                 Logger.LogException(nameof(FileService), nameof(ExportZip), string.Empty, ex, ex.StackTrace);
+                throw;
             }
             finally
             {

@@ -89,7 +89,7 @@ namespace Eldavel.Mobile.Shared.Droid
                 msgbox.Text = Constants.MSG_ENTEREMAILADDRESS;
                 return;
             }
-            var matchemail = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$").Match(email.Text);
+            var matchemail = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$").Match(email.Text);
 
             if (!matchemail.Success)
             {

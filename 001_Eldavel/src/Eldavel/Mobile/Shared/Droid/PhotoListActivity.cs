@@ -39,7 +39,7 @@ namespace Eldavel.Mobile.Shared.Droid
         private static float MIN_DISTANCE_CHANGE_FOR_UPDATES = 1;
         private File[] ListFile { get; set; }
 
-        List<EntityPhoto> lstEntityPhotos;
+        List<EntityPhoto> lstEntityPhotos = new List<EntityPhoto>();
         bool isGPSEnabled;
         Location location;
         string locationProvider;
@@ -187,15 +187,18 @@ namespace Eldavel.Mobile.Shared.Droid
                                 }
                                 else
                                 {
-                                    // Fallback when the LocationManager gave no fix: asks the
-                                    // geolocator plugin, which can throw GeolocationException.
+                                    // Fallback when the LocationManager gave no fix: its updates
+                                    // stop, and the geolocator plugin is asked, which can throw
+                                    // GeolocationException.
+                                    StopUsingGPS();
                                     await GetCurrenLocationAsync();
-                                    // If the plugin left _position null, both halves become empty
-                                    // and the stored value is just ",".
-                                    geoLocation = _position?.Latitude.ToString() + "," + _position?.Longitude.ToString();
+                                    // If the plugin left _position null, nothing is stored.
+                                    if (_position != null)
+                                        geoLocation = _position.Latitude.ToString() + "," + _position.Longitude.ToString();
                                 }
 
-                                PhotoData.UpdateLongLatForBuilding(geoLocation, entityId.ToInt32());
+                                if (!geoLocation.IsNullOrEmpty())
+                                    PhotoData.UpdateLongLatForBuilding(geoLocation, entityId.ToInt32());
                             }
                             catch (GeolocationException ex)
                             {
@@ -212,18 +215,15 @@ namespace Eldavel.Mobile.Shared.Droid
                                 {
                                     Util.MessageBox(this, Constants.MSG_ENABLEPERMISSIONFORGPS, ToastLength.Long);
                                 }
-                                // Both the GeolocationException and the general catch return
-                                // before InsertPhoto, so no database row is written for this photo
-                                // even though the image file already exists.
+                                // After either catch the photo is still stored below, without a
+                                // position for the building.
                                 _progress.Hide();
-                                return;
                             }
                             catch (Exception ex)
                             {
                                 Logger.LogException(nameof(PhotoListActivity), "OnActivityResult", string.Empty, ex, ex.StackTrace);
                                 ErrorMsgVisibilityCheck(lstImage.Count);
                                 _progress.Hide();
-                                return;
                             }
                             finally
                             {
@@ -365,7 +365,7 @@ namespace Eldavel.Mobile.Shared.Droid
 
         /// <summary>
         /// Lists only files in the pictures folder whose names match a stored photo, newest name
-        /// first; with no entity id lstEntityPhotos stays null and ListFile is not set.
+        /// first; with no entity id there are no stored photos, so ListFile is empty.
         /// </summary>
         void GetFromSDCard()
         {
@@ -457,7 +457,7 @@ namespace Eldavel.Mobile.Shared.Droid
         /// </summary>
         bool FirstPhotoGpsLocationCheck()
         {
-            if (PhotoData.CheckLatLangForBuilding(entityId.ToInt32()))
+            if (entityId != string.Empty && PhotoData.CheckLatLangForBuilding(entityId.ToInt32()))
             {
                 if (string.IsNullOrWhiteSpace(Settings.Secure.GetString(ContentResolver, Settings.Secure.LocationProvidersAllowed)))
                 {
@@ -586,6 +586,13 @@ namespace Eldavel.Mobile.Shared.Droid
         protected override void OnStop()
         {
             base.OnStop();
+        }
+
+        protected override void OnDestroy()
+        {
+            // Location updates started for a capture end with the screen, however it closes.
+            StopUsingGPS();
+            base.OnDestroy();
         }
     }
 }

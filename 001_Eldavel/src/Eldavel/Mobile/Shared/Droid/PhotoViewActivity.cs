@@ -232,11 +232,12 @@ namespace Eldavel.Mobile.Shared.Droid
         {
             ImageView imgEnlarge = FindViewById<ImageView>(Resource.Id.imgEnlarge);
             Bitmap bitmap;
+            ProgressDialog progress = null;
             try
             {
-                // The progress dialog is shown before any decode, so it must be hidden on both the
-                // success and the failure paths.
-                var progress = Util.ShowProgressDialog(this);
+                // The progress dialog is shown before any decode, so it must be dismissed on both
+                // the success and the failure paths.
+                progress = Util.ShowProgressDialog(this);
                 progress.Show();
 
                 BitmapFactory.Options options = await GetBitmapOptionsOfImageAsync();
@@ -252,12 +253,12 @@ namespace Eldavel.Mobile.Shared.Droid
                     Util.MessageBox(this, Constants.MSG_IMAGENOTAVAILABLE, ToastLength.Long);
                     OpenPhotoList();
                 }
-                progress.Hide();
+                progress.Dismiss();
             }
             catch (Exception e) when (e != null)
             {
-                // On any failure a bundled drawable is shown instead. The progress dialog is not
-                // hidden on this path.
+                // On any failure a bundled drawable is shown instead.
+                progress?.Dismiss();
                 bitmap = BitmapFactory.DecodeResource(Resources, Resource.Drawable.png);
                 imgEnlarge.SetImageBitmap(bitmap);
                 imgEnlarge.SetScaleType(ImageView.ScaleType.FitCenter);

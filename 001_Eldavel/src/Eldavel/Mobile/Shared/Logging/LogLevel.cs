@@ -8,8 +8,8 @@ namespace Eldavel.Mobile.Shared.Logging
     {
         Trace = 0,
         Debug = 1,
-        Warn = 2,
-        Info = 3,
+        Info = 2,
+        Warn = 3,
         Error = 4,
         Fatal = 5,
         None = 6

@@ -38,22 +38,22 @@ namespace Eldavel.Mobile.Shared.Models.LIMS.Sync
         }
 
         /// <summary>
-        /// A null array counts as data here: null?.Length is null, and null != 0 is true. Only
-        /// non-null, zero-length arrays all round give false. Orgs is not checked.
+        /// True when any array has at least one item; null and empty arrays hold no data. Orgs is
+        /// not checked.
         /// </summary>
         public bool HasData()
         {
-            if (Sites?.Length != 0)
+            if (Sites?.Length > 0)
                 return true;
-            if (Buildings?.Length != 0)
+            if (Buildings?.Length > 0)
                 return true;
-            if (Assets?.Length != 0)
+            if (Assets?.Length > 0)
                 return true;
-            if (AssetTypes?.Length != 0)
+            if (AssetTypes?.Length > 0)
                 return true;
-            if (AnalysisTypes?.Length != 0)
+            if (AnalysisTypes?.Length > 0)
                 return true;
-            if (SysMatrixTypes?.Length != 0)
+            if (SysMatrixTypes?.Length > 0)
                 return true;
             return false;
         }
