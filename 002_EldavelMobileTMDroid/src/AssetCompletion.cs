@@ -242,11 +242,13 @@ namespace Eldavel.Mobile.TM.Droid
                     }
                     else
                     {
-                        // Fallback: ask the geolocator plugin for a fresh position when the
-                        // LocationManager gave none.
+                        // Fallback: stop the LocationManager's updates and ask the geolocator plugin
+                        // for a fresh position when the LocationManager gave none.
+                        StopUsingGPS();
                         await GetCurrenLocation();
 
-                        latLong = _position?.Latitude + "," + _position?.Longitude;
+                        if (_position != null)
+                            latLong = _position.Latitude + "," + _position.Longitude;
                     }
 
                     // Stored as "lat,long", for example "51.5,-0.12".

@@ -33,10 +33,10 @@ namespace Eldavel.Mobile.TM.Droid
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.AssetDetailsLayout);
+            var dialog = Shared.Droid.Util.ShowProgressDialog(this);
+            dialog.Show();
             try
             {
-                var dialog = Shared.Droid.Util.ShowProgressDialog(this);
-                dialog.Show();
                 this._assetId = Intent.GetIntExtra("assetid", 0);
                 // Finish() does not stop this method, so the header and footer are still built
                 // when the asset is missing. The title is set only after the null check below.
@@ -63,11 +63,12 @@ namespace Eldavel.Mobile.TM.Droid
                     // "actionBarTitle" sees the same text as the action bar.
                     Intent.PutExtra("actionBarTitle", actionbar.TitleTextView.Text);
                 }
-                dialog.Hide();
+                dialog.Dismiss();
             }
             catch (Exception ex)
             {
                 Logger.LogException(this.ActivityName(), "OnCreate", ex.Message, ex, ex.StackTrace);
+                dialog.Dismiss();
             }
         }
 

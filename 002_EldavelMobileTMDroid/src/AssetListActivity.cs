@@ -107,6 +107,9 @@ namespace Eldavel.Mobile.TM.Droid
                     Shared.Droid.Util.MessageBox(this, Constants.MSG_ASSETBARCODEDOESNOTMATCH);
                 }
                 LoadAssetList();
+                // The new list keeps the search that the box still holds.
+                this._assetListAdapter.ApplyFilter(FindViewById<EditText>(Resource.Id.editTextInput).Text);
+                ErrorMsgVisibility(_assetListAdapter.Count);
             }
             catch (Exception ex)
             {

@@ -45,11 +45,13 @@ namespace Eldavel.Mobile.TM.Droid
                 // later from the intent.
                 Intent.PutExtra("actionBarTitle", act.TitleTextView.Text);
                 _entityId = AssetsData.GetEntityIdByAssetId(_assetId);
-                // An entity id of 0 means no entity was found; a message is shown but setup
-                // carries on, so photo counts and saves then use entity 0.
+                // An entity id of 0 means no entity was found; a message is shown and the screen
+                // closes, so nothing is saved against entity 0.
                 if (_entityId == 0)
                 {
                     MessageBox(this, Constants.MSG_EMPTYINTENT);
+                    Finish();
+                    return;
                 }
                 int photoCount = PhotoData.PhotoCount(_entityId.ConvertToString());
                 LinearLayout noaccessasset_camerasymbol = FindViewById<LinearLayout>(Resource.Id.noaccessasset_camerasymbol);
@@ -292,9 +294,9 @@ namespace Eldavel.Mobile.TM.Droid
                 {
                     int index;
                     // If the saved reason is no longer in the list, FirstOrDefault gives null,
-                    // IndexOf gives -1, and SetSelection receives -1.
+                    // IndexOf gives -1, and the placeholder at 0 is selected instead.
                     index = _noAccessReasonList.IndexOf(_noAccessReasonList.FirstOrDefault(x => x.ReasonID == EntityNoAccess.ReasonId));
-                    FindViewById<Spinner>(Resource.Id.spnrnoaccessasset_reason).SetSelection(index);
+                    FindViewById<Spinner>(Resource.Id.spnrnoaccessasset_reason).SetSelection(Math.Max(index, 0));
                     FindViewById<EditText>(Resource.Id.txtnoaccessasset_comment).Text = EntityNoAccess.Comment;
                 }
             }
