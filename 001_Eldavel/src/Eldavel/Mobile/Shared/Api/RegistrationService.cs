@@ -14,7 +14,7 @@ namespace Eldavel.Mobile.Shared.Api
         const string WEBMETHOD_LIMSREGISTERPASSWORDRESET = "api/registrationlims/limsregisterpasswordreset/{0}";
 
         /// <summary>
-        /// The email is formatted into the URL path and the POST carries no body.
+        /// The email is escaped into the URL path and the POST carries no body.
         /// </summary>
         public static async Task<ServiceResponse<bool>> ForgottenPasswordAsync(string email)
         {
@@ -22,11 +22,11 @@ namespace Eldavel.Mobile.Shared.Api
             // one.
             if (AppSettings.App == Apps.LIMS)
             {
-                return await RESTService.CallAsync<bool>(RequestType.POST, string.Format(WEBMETHOD_LIMSREGISTERPASSWORDRESET, email));
+                return await RESTService.CallAsync<bool>(RequestType.POST, string.Format(WEBMETHOD_LIMSREGISTERPASSWORDRESET, Uri.EscapeDataString(email)));
             }
             else
             {
-                return await RESTService.CallAsync<bool>(RequestType.POST, string.Format(WEBMETHOD_REGISTERPASSWORDRESET, email));
+                return await RESTService.CallAsync<bool>(RequestType.POST, string.Format(WEBMETHOD_REGISTERPASSWORDRESET, Uri.EscapeDataString(email)));
             }
         }
     }

@@ -61,14 +61,16 @@ namespace Eldavel.Mobile.Shared.Droid
         {
             Matrix matrix = new Matrix();
 
-            // Only EXIF orientation "6" rotates the image, by 90 degrees clockwise. Every other
-            // value, including null, returns the input bitmap unchanged.
+            // EXIF orientations "3", "6" and "8" rotate the image clockwise by 180, 90 and 270
+            // degrees. Every other value, including null, returns the input bitmap unchanged.
             switch (orientation)
             {
                 case "0":
                     break;
+                case "3":
                 case "6":
-                    matrix.PreRotate(Constants.MAGICNUMBER_NINETY);
+                case "8":
+                    matrix.PreRotate(orientation == "6" ? Constants.MAGICNUMBER_NINETY : orientation == "3" ? 180 : 270);
                     // CreateBitmap returns a new bitmap; the source bitmap is not recycled here.
                     thumbnail = Bitmap.CreateBitmap((Bitmap)thumbnail, 0, 0,
                      ((Bitmap)thumbnail).Width, ((Bitmap)thumbnail).Height, matrix,

@@ -32,7 +32,7 @@ namespace Eldavel.Mobile.Shared.Droid
             _menuVisibility = Intent.GetBooleanExtra("menuvisibility", true);
             _addButtonVisibility = Intent.GetBooleanExtra("addbuttonvisibility", true);
             _deleteButtonVisibility = Intent.GetBooleanExtra("deletebuttonvisibility", true);
-            var toolbar = new ActionBarActivity(this, _heading??Constants.HEADING_NOTELIST, _address, -1)
+            var toolbar = new ActionBarActivity(this, string.IsNullOrEmpty(_heading) ? Constants.HEADING_NOTELIST : _heading, _address, -1)
             {
                 MenuVisibility = _menuVisibility
             };

@@ -174,14 +174,14 @@ namespace Eldavel.Mobile.Shared.Droid
             catch (Exception exception) when (exception != null)
             {
                 Logger.LogException(this.ActivityName(), nameof(ReturnResult), exception.Message, exception: exception, StackTrace: exception.StackTrace, restScore: false, isSoftException: true);
+                // The screen stays open, so the caller never gets Ok without the signature.
+                return;
             }
             finally
             {
-                dlg?.Hide();
+                dlg?.Dismiss();
             }
 
-            // This is also reached after an exception has been logged, so the caller can get Ok
-            // with an intent that has no data.
             SetResult(Result.Ok, intent);
             Finish();
         }

@@ -33,10 +33,10 @@ namespace Eldavel.Mobile.Shared.Droid.SharedLmvTM
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.SamplesTaken);
+            var progress = Util.ShowProgressDialog(this);
+            progress.Show();
             try
             {
-                var progress = Util.ShowProgressDialog(this);
-                progress.Show();
 
                 // With no "assetid" extra this is 0, and the lookup below decides whether the
                 // screen can open.
@@ -48,6 +48,7 @@ namespace Eldavel.Mobile.Shared.Droid.SharedLmvTM
                 if (asset == null)
                 {
                     Util.MessageBox(this, "Current asset is deleted", ToastLength.Short);
+                    progress.Dismiss();
                     this.Finish();
                     return;
                 }
@@ -103,13 +104,12 @@ namespace Eldavel.Mobile.Shared.Droid.SharedLmvTM
                 matrixSpinner.SetSelection(matrixType.FindIndex(x => x.IsDefaultMatrixType == (int)ObservationControl.ListID));
                 matrixSpinner.ItemSelected += Spinner_ItemSelected;
 
-                // On an exception the error is only logged and this line is skipped, so the
-                // progress dialog can stay on screen.
-                progress.Hide();
+                progress.Dismiss();
             }
             catch (Exception ex)
             {
                 Logger.LogException(this.ActivityName(), "OnCreate", ex.Message, ex, ex.StackTrace);
+                progress.Dismiss();
             }
         }
 
