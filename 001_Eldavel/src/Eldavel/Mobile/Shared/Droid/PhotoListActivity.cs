@@ -377,7 +377,6 @@ namespace Eldavel.Mobile.Shared.Droid
 
             defaultLocation = PhotoList.Dir;
             if (!defaultLocation.IsDirectory) return;
-            if (lstEntityPhotos == null) return;
 
             var storageFile = defaultLocation.ListFiles();
 
