@@ -220,11 +220,11 @@ namespace Eldavel.Mobile.TM.Droid
 
                     if (_location == null)
                     {
-                        // These retries run back to back with no delay. Each one only re-reads the
-                        // last known fix, so they succeed only if a fix arrives through
-                        // OnLocationChanged meanwhile.
+                        // Each retry waits a second, so a fix can arrive through OnLocationChanged
+                        // meanwhile, and then re-reads the last known fix.
                         for (int retryCount = 0; retryCount < Constants.MAGICNUMBER_TEN; retryCount++)
                         {
+                            await Task.Delay(1000);
                             UpdateLocation();
 
                             if (_location != null)

@@ -24,13 +24,12 @@ namespace Eldavel.Mobile.Data
         /// <param name="id">Building id.</param>
         public static Building GetBuilding(int id)
         {
-            // Any exception from the primary-key read yields null, so callers cannot tell a
-            // missing row from a failed read.
+            // A missing row yields null; a failed read reaches the caller.
             try
             {
                 return DataService.ReadByPrimaryId<Building>(id);
             }
-            catch (Exception ex)
+            catch (InvalidOperationException)
             {
                 return null;
             }

@@ -118,6 +118,7 @@ namespace Eldavel.Mobile.Shared.Droid
             }
             catch (Exception ex)
             {
+                Logger.LogException(nameof(PhotoListActivity), "OnCreate", string.Empty, ex, ex.StackTrace);
             }
         }
 
@@ -172,6 +173,7 @@ namespace Eldavel.Mobile.Shared.Droid
                                     //wait until location is updated.
                                     for (int i = 0; i < Constants.MAGICNUMBER_TEN; i++)
                                     {
+                                        await Task.Delay(1000);
                                         UpdateLocation();
 
                                         if (location != null)

@@ -11,8 +11,7 @@ namespace Eldavel.Mobile.Shared.Data.LMV
     public class BuildingData
     {
         /// <summary>
-        /// Any failure while reading comes back as null, so callers cannot tell a missing row from
-        /// a read error.
+        /// A missing row comes back as null; a read error reaches the caller.
         /// </summary>
         public static Building GetBuilding(int id)
         {
@@ -20,7 +19,7 @@ namespace Eldavel.Mobile.Shared.Data.LMV
             {
                 return DataService.ReadByPrimaryId<Building>(id);
             }
-            catch { return null; }
+            catch (System.InvalidOperationException) { return null; }
         }
 
         public static void InsertNoAccessReason(EntityNoAccess noAccess)
