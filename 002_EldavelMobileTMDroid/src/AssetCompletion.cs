@@ -1164,14 +1164,14 @@ namespace Eldavel.Mobile.TM.Droid
             // This must land on the divider GenerateDivider built for the same observation, which
             // sets its Id from the observation id plus an offset. If the two offsets differ, the
             // lookup misses and the highlight never shows.
-            var vid = (tag.ToInt32() + 9000);
-            var tVTag = false;
+            var dividerId = (tag.ToInt32() + 9000);
+            var mandatory = false;
 
             try
             {
                 // This throws when no view has that id or its Tag is not a boxed bool. The empty
-                // catch then leaves tVTag false, so the divider is treated as not mandatory.
-                tVTag = (bool)FindViewById<TextView>(vid).Tag;
+                // catch then leaves mandatory false, so the divider is treated as not mandatory.
+                mandatory = (bool)FindViewById<TextView>(dividerId).Tag;
             }
             catch (Exception ex) when (ex != null)
             {
@@ -1180,9 +1180,9 @@ namespace Eldavel.Mobile.TM.Droid
             // A divider is highlighted (flag true) only when it is mandatory or subValidation
             // forces it. Resetting to the normal colour (flag false) always happens. An optional
             // field that is emptied therefore stays unmarked.
-            if (tVTag | subValidation || !flag)
+            if (mandatory | subValidation || !flag)
             {
-                this.ChangeTextViewColor(vid, flag ? Resource.Drawable.customborder : Resource.Color.cardview_shadow_end_color);
+                this.ChangeTextViewColor(dividerId, flag ? Resource.Drawable.customborder : Resource.Color.cardview_shadow_end_color);
             }
         }
 

@@ -59,8 +59,8 @@ namespace Eldavel.Mobile.TM.Droid
                 LoadAssetList();
                 // A stored OrderBy of 0 means no choice has been saved yet, and the name sort
                 // (Resource.Id.two) is used.
-                ActionToolBarActivity actionbar1 = new ActionToolBarActivity(this, "Asset Search", string.Empty, -1) { MenuTick = true, DefaultMenuTick = this._helper.OrderBy == 0 ? Resource.Id.two : this._helper.OrderBy, PopMenuMiniHeight = true };
-                Intent.PutExtra("actionBarTitle", actionbar1.Title);
+                ActionToolBarActivity actionBar = new ActionToolBarActivity(this, "Asset Search", string.Empty, -1) { MenuTick = true, DefaultMenuTick = this._helper.OrderBy == 0 ? Resource.Id.two : this._helper.OrderBy, PopMenuMiniHeight = true };
+                Intent.PutExtra("actionBarTitle", actionBar.Title);
                 this._assetListAdapter.ApplyFilter(string.Empty);
                 ErrorMsgVisibility(_assetListAdapter.Count);
                 // Called with a null item because only featureId is read. This applies the saved

@@ -22,9 +22,9 @@ namespace Android.App
             if (pixel != 0)
             {
                 // Density is null when activity is null, so .Value then throws.
-                var p = pixel / activity?.Resources.DisplayMetrics.Density;
+                var dp = pixel / activity?.Resources.DisplayMetrics.Density;
                 // The dp value is truncated to int before it is multiplied by the constant.
-                return (int)p.Value * Constants.MAGICNUMBER_TWO;
+                return (int)dp.Value * Constants.MAGICNUMBER_TWO;
             }
             return 0;
         }

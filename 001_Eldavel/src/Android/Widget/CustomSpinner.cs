@@ -21,7 +21,7 @@ namespace Android.Widget
 
         private string _selectedItem;
         private string _recommendation;
-        private bool _flag;
+        private bool _firstSelectionSeen;
         private readonly Spinner _spinner;
         private readonly List<Option> _data;
         private readonly ResponseItem _response;
@@ -92,13 +92,13 @@ namespace Android.Widget
             var selectedItem = _data[e.Position];
             // Android raises ItemSelected once for the initial placeholder; that first event is
             // dropped, and later ones are reported.
-            if (!_flag && e.Position == 0)
+            if (!_firstSelectionSeen && e.Position == 0)
             {
-                _flag = true;
+                _firstSelectionSeen = true;
                 return;
             }
 
-            _flag = true;
+            _firstSelectionSeen = true;
 
             OptionEvent?.Invoke(Tag.ToString(), selectedItem);
 

@@ -271,25 +271,25 @@ namespace Eldavel.Mobile.Data
                     EntitySchematicID = task.EntitySchematicID,
                 };
 
-                var queryRes0 = DataService.ExecuteQuery<UploadEntityNoAccess>(
+                var noAccessRows = DataService.ExecuteQuery<UploadEntityNoAccess>(
                     $"SELECT NoAccessID, EntityID, ReasonID, Timestamp, Comment FROM Entity_NoAccess WHERE EntityID = {task.EntityID}");
 
                 // ImageContent is selected as NULL here and filled from the picture file below.
-                var queryRes = DataService.ExecuteQuery<UploadEntityPhoto>(
+                var photoRows = DataService.ExecuteQuery<UploadEntityPhoto>(
                     $"SELECT ImageFileName AS ImageName, ImageExtension AS ImageType , Timestamp AS TimeStamp ,Null  AS ImageContent FROM Entity_Photo WHERE EntityID  = {task.EntityID}");
 
-                var queryRes2 = DataService.ExecuteQuery<UploadEntityNote>(
+                var noteRows = DataService.ExecuteQuery<UploadEntityNote>(
                     $"SELECT NoteID, EntityID, Note, Timestamp FROM Entity_Note WHERE EntityID = {task.EntityID}");
 
-                var queryRes3 = DataService.ExecuteQuery<UploadEntityAttachement>(
+                var attachmentRows = DataService.ExecuteQuery<UploadEntityAttachement>(
                     $"SELECT AttachmentID, EntityID, AttachmentFileName, AttachmentFileType, Timestamp FROM Entity_Attachment WHERE EntityID = {task.EntityID}");
 
                 // Only the first no-access row is used, and only when IsSet() is true. A non-null
                 // but empty list would fail on index 0.
-                building.NoAccess = queryRes0 != null && queryRes0[0].IsSet() ? queryRes0[0] : null;
-                building.Photos = queryRes?.ToArray() ?? new UploadEntityPhoto[] { };
-                building.Notes = queryRes2?.ToArray() ?? new UploadEntityNote[] { };
-                building.Attachments = queryRes3?.ToArray() ?? new UploadEntityAttachement[] { };
+                building.NoAccess = noAccessRows != null && noAccessRows[0].IsSet() ? noAccessRows[0] : null;
+                building.Photos = photoRows?.ToArray() ?? new UploadEntityPhoto[] { };
+                building.Notes = noteRows?.ToArray() ?? new UploadEntityNote[] { };
+                building.Attachments = attachmentRows?.ToArray() ?? new UploadEntityAttachement[] { };
 
                 // A photo whose file gives no content is removed from the upload. MissedPhotoCount
                 // records how many. For example, 4 photos with 1 unreadable file give 3 photos and
@@ -301,48 +301,48 @@ namespace Eldavel.Mobile.Data
                         building.Photos[i].ImageContent = building.Photos[i].ImageName.GetImagePath().ConvertPictureToBase64();
                     }
 
-                    var tmpPhotos = CleanPhotos(building.Photos);
-                    building.MissedPhotoCount = building.Photos.Length - tmpPhotos.Length;
-                    building.Photos = tmpPhotos;
+                    var keptPhotos = CleanPhotos(building.Photos);
+                    building.MissedPhotoCount = building.Photos.Length - keptPhotos.Length;
+                    building.Photos = keptPhotos;
                 }
 
                 task.Building = building;
 
                 // Assets are found by building and joined to Map_Entity. Their photos, notes,
                 // attachments and no-access rows are keyed by that map EntityID, not by AssetID.
-                var queryResAssets = DataService.ExecuteQuery<UploadAsset>(
+                var assets = DataService.ExecuteQuery<UploadAsset>(
                     $"SELECT a.AssetID, a.BuildingID, a.AssetSpaceID, a.AssetTypeID, a.Barcode, a.Description, a.Name, me.EntityID AS MapEntityID, a.FurtherComments FROM Asset a JOIN Map_Entity me ON a.AssetID = me.AssetID WHERE a.BuildingID = {task.BuildingID};");
 
-                if (queryResAssets != null && queryResAssets.Any())
+                if (assets != null && assets.Any())
                 {
-                    foreach (UploadAsset asset in queryResAssets)
+                    foreach (UploadAsset asset in assets)
                     {
-                        var queryRes4 =
+                        var responseRows =
                             DataService.ExecuteQuery<UploadAssetResponseAA>(
                                 $"SELECT ObservationID, Response, RagResult FROM Asset_Response WHERE AssetID = {asset.AssetID};");
 
-                        var queryRes5 =
+                        var assetNoAccessRows =
                             DataService.ExecuteQuery<UploadEntityNoAccess>(
                                 $"SELECT NoAccessID, EntityID, ReasonID, Timestamp, Comment FROM Entity_NoAccess WHERE EntityID = {asset.MapEntityID}");
 
-                        var queryRes6 =
+                        var assetPhotoRows =
                             DataService.ExecuteQuery<UploadEntityPhoto>(
                                 $"SELECT ImageFileName AS ImageName, ImageExtension AS ImageType, Timestamp AS TimeStamp, NULL AS ImageContent FROM Entity_Photo WHERE EntityID = {asset.MapEntityID}");
 
-                        var queryRes7 =
+                        var assetNoteRows =
                             DataService.ExecuteQuery<UploadEntityNote>(
                                 $"SELECT NoteID, EntityID, Note, Timestamp FROM Entity_Note WHERE EntityID = {asset.MapEntityID}");
 
-                        var queryRes8 =
+                        var assetAttachmentRows =
                             DataService.ExecuteQuery<UploadEntityAttachement>(
                                 $"SELECT AttachmentID, EntityID, AttachmentFileName, AttachmentFileType, Timestamp FROM Entity_Attachment WHERE EntityID = {asset.MapEntityID}");
 
                         // Same first-row rule as the building no-access.
-                        asset.NoAccess = queryRes5 != null && queryRes5[0].IsSet() ? queryRes5[0] : null;
-                        asset.Photos = queryRes6?.ToArray() ?? new UploadEntityPhoto[] { };
-                        asset.Notes = queryRes7?.ToArray() ?? new UploadEntityNote[] { };
-                        asset.Attachments = queryRes8?.ToArray() ?? new UploadEntityAttachement[] { };
-                        asset.ObservationResponses = queryRes4?.ToArray() ?? new UploadAssetResponseAA[] { };
+                        asset.NoAccess = assetNoAccessRows != null && assetNoAccessRows[0].IsSet() ? assetNoAccessRows[0] : null;
+                        asset.Photos = assetPhotoRows?.ToArray() ?? new UploadEntityPhoto[] { };
+                        asset.Notes = assetNoteRows?.ToArray() ?? new UploadEntityNote[] { };
+                        asset.Attachments = assetAttachmentRows?.ToArray() ?? new UploadEntityAttachement[] { };
+                        asset.ObservationResponses = responseRows?.ToArray() ?? new UploadAssetResponseAA[] { };
 
                         if (asset.Photos != null && asset.Photos.Any())
                         {
@@ -351,12 +351,12 @@ namespace Eldavel.Mobile.Data
                                 asset.Photos[i].ImageContent = asset.Photos[i].ImageName.GetImagePath().ConvertPictureToBase64();
                             }
 
-                            var tmpPhotos = CleanPhotos(asset.Photos);
-                            asset.MissedPhotoCount = asset.Photos.Length - tmpPhotos.Length;
-                            asset.Photos = tmpPhotos;
+                            var keptPhotos = CleanPhotos(asset.Photos);
+                            asset.MissedPhotoCount = asset.Photos.Length - keptPhotos.Length;
+                            asset.Photos = keptPhotos;
                         }
                     }
-                    task.Building.Assets = queryResAssets.ToArray();
+                    task.Building.Assets = assets.ToArray();
                 }
                 else
                 {

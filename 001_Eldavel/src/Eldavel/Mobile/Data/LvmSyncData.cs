@@ -487,9 +487,9 @@ namespace Eldavel.Mobile.Data
 						asset.Photos[ i ].ImageContent = asset.Photos[ i ].ImageName.GetImagePath().ConvertPictureToBase64();
 					}
 
-					var temp = CleanPhotos( asset.Photos );
-					asset.MissedPhotoCount = asset.Photos.Length - temp.Length;
-					asset.Photos = temp;
+					var keptPhotos = CleanPhotos( asset.Photos );
+					asset.MissedPhotoCount = asset.Photos.Length - keptPhotos.Length;
+					asset.Photos = keptPhotos;
 				}
 				taskItem.Asset = asset;
 				returnItems.Add( new UploadLvmItem { Task = taskItem } );
@@ -554,9 +554,9 @@ namespace Eldavel.Mobile.Data
 						attempt.Photos[ i ].ImageContent = attempt.Photos[ i ].ImageName.GetImagePath().ConvertPictureToBase64();
 					}
 
-					var temp2 = CleanPhotos( attempt.Photos );
-					attempt.MissedPhotoCount = attempt.Photos.Length - temp2.Length;
-					attempt.Photos = temp2;
+					var keptPhotos = CleanPhotos( attempt.Photos );
+					attempt.MissedPhotoCount = attempt.Photos.Length - keptPhotos.Length;
+					attempt.Photos = keptPhotos;
 				}
 			}
 		}

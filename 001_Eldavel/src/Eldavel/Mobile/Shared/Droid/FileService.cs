@@ -96,16 +96,16 @@ namespace Eldavel.Mobile.Shared.Droid
             // The archives go in the parent of DBBackupPath, so they survive the delete at the
             // end. DBBackupPath must contain a '/', or Substring gets -1 and throws.
             var idx = AppSettings.DBBackupPath.LastIndexOf('/');
-            var dirPath1 = AppSettings.DBBackupPath.Substring(0, idx) + @"/" + AppSettings.BackUpFileName;
-            var dirPath2 = AppSettings.DBBackupPath.Substring(0, idx) + @"/" + AppSettings.BackUpPicFileName;
+            var dataArchivePath = AppSettings.DBBackupPath.Substring(0, idx) + @"/" + AppSettings.BackUpFileName;
+            var pictureArchivePath = AppSettings.DBBackupPath.Substring(0, idx) + @"/" + AppSettings.BackUpPicFileName;
 
             // The first archive holds the .log and .db files; the .jpg files go to a second
             // archive.
             var fileList = Directory.GetFiles(AppSettings.DBBackupPath, "*.log", SearchOption.AllDirectories)
                                     .Union(Directory.GetFiles(AppSettings.DBBackupPath, "*.db", SearchOption.AllDirectories))
                                     .ToArray();
-            ExportZip(fileList, dirPath1);
-            ExportZip(Directory.GetFiles(AppSettings.DBBackupPath, "*.jpg", SearchOption.AllDirectories), dirPath2);
+            ExportZip(fileList, dataArchivePath);
+            ExportZip(Directory.GetFiles(AppSettings.DBBackupPath, "*.jpg", SearchOption.AllDirectories), pictureArchivePath);
             // This runs only after both archives are closed. Files in the folder that are not
             // .log, .db or .jpg end up in neither archive and are removed here.
             DeleteDirectory(AppSettings.DBBackupPath);
@@ -118,8 +118,8 @@ namespace Eldavel.Mobile.Shared.Droid
             if (!filenames.Any())
                 return;
 
-            var zipOutStream = new FileStream(destination, FileMode.Create);
-            ZipOutputStream s = new ZipOutputStream(zipOutStream);
+            var fileStream = new FileStream(destination, FileMode.Create);
+            ZipOutputStream zipStream = new ZipOutputStream(fileStream);
 
             // A failing entry is logged and rethrown, so the export stops before the backup folder
             // is deleted and no success is reported.
@@ -130,10 +130,10 @@ namespace Eldavel.Mobile.Shared.Droid
                     // Entry names are relative to the backup folder. For example,
                     // "<DBBackupPath>/x/a.jpg" becomes "x/a.jpg" once the leading separator is
                     // dropped.
-                    s.PutNextEntry(new ZipEntry(fileName.StringReplace(AppSettings.DBBackupPath, string.Empty).Substring(1)));
+                    zipStream.PutNextEntry(new ZipEntry(fileName.StringReplace(AppSettings.DBBackupPath, string.Empty).Substring(1)));
 
                     var data = File.ReadAllBytes(fileName);
-                    s.Write(data);
+                    zipStream.Write(data);
                 }
             }
             catch (Exception ex)
@@ -143,9 +143,9 @@ namespace Eldavel.Mobile.Shared.Droid
             }
             finally
             {
-                s.CloseEntry();
-                s.Close();
-                zipOutStream.Close();
+                zipStream.CloseEntry();
+                zipStream.Close();
+                fileStream.Close();
             }
         }
 

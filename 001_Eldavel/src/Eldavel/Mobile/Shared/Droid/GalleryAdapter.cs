@@ -52,11 +52,11 @@ namespace Eldavel.Mobile.Shared.Droid
                 if (exif != null && exif.HasThumbnail)
                 {
                     byte[] thumb = exif.GetThumbnail();
-                    Android.Graphics.Bitmap t = Android.Graphics.BitmapFactory.DecodeByteArray(thumb, 0, thumb.Length);
+                    Android.Graphics.Bitmap thumbnail = Android.Graphics.BitmapFactory.DecodeByteArray(thumb, 0, thumb.Length);
                     string orientString = exif.GetAttribute(ExifInterface.TagOrientation);
 
                     // The EXIF orientation tag is applied so the thumbnail shows the right way up.
-                    Android.Graphics.Bitmap orientedBitmap = (Android.Graphics.Bitmap)AppSettings.ImageProcessor.SetImageOrientation(t, orientString);
+                    Android.Graphics.Bitmap orientedBitmap = (Android.Graphics.Bitmap)AppSettings.ImageProcessor.SetImageOrientation(thumbnail, orientString);
 
                     imageView.SetImageBitmap(orientedBitmap);
                 }

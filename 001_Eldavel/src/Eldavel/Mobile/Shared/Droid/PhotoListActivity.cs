@@ -77,12 +77,12 @@ namespace Eldavel.Mobile.Shared.Droid
                     var title = new ActionBarActivity(this, heading ?? Constants.HEADING_PHOTOLIST, address, -1) { MenuVisibility = menuVisibility };
                     Intent.PutExtra("actionBarTitle", title.TitleTextView.Text);
 
-                    var lstBEntityPhotos = PhotoData.GetAllPhotosByEntityId(entityId);
-                    lstBEntityPhotos.AddRange(PhotoData.GetPhotosByEntityId(entityId));
+                    var storedPhotos = PhotoData.GetAllPhotosByEntityId(entityId);
+                    storedPhotos.AddRange(PhotoData.GetPhotosByEntityId(entityId));
                     lstEntityPhotos = new List<EntityPhoto>();
-                    if (lstBEntityPhotos.Any())
+                    if (storedPhotos.Any())
                     {
-                        lstEntityPhotos.AddRange(lstBEntityPhotos);
+                        lstEntityPhotos.AddRange(storedPhotos);
                     }
                 }
                 CreateObjectForControls();
@@ -331,13 +331,13 @@ namespace Eldavel.Mobile.Shared.Droid
         /// </summary>
         void Refresh()
         {
-            var lstBEntityPhotos = PhotoData.GetAllPhotosByEntityId(entityId);
-            lstBEntityPhotos.AddRange(PhotoData.GetPhotosByEntityId(entityId));
-            if (lstBEntityPhotos.Any())
+            var storedPhotos = PhotoData.GetAllPhotosByEntityId(entityId);
+            storedPhotos.AddRange(PhotoData.GetPhotosByEntityId(entityId));
+            if (storedPhotos.Any())
             {
                 // Rows are appended to the existing list, so repeated refreshes can hold the same
                 // photo more than once; lookups take the first match.
-                lstEntityPhotos.AddRange(lstBEntityPhotos);
+                lstEntityPhotos.AddRange(storedPhotos);
             }
             else
             {

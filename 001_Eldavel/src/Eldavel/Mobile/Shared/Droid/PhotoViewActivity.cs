@@ -48,7 +48,7 @@ namespace Eldavel.Mobile.Shared.Droid
             _filePath = Intent.GetStringExtra("Id") ?? string.Empty;
             _imageName = Intent.GetStringExtra("imagenameID") ?? string.Empty;
             _entityId = Intent.GetStringExtra("entityid") ?? string.Empty;
-            string _inputEntitySubheading = Intent.GetStringExtra("subheading") ?? string.Empty;
+            string subheading = Intent.GetStringExtra("subheading") ?? string.Empty;
             string heading = Intent.GetStringExtra("heading"); ;
             bool deleteButtonVisibility = Intent.GetBooleanExtra("deletebuttonvisibility", true);
             bool menuVisibility = Intent.GetBooleanExtra("menuvisibility", true);
@@ -62,7 +62,7 @@ namespace Eldavel.Mobile.Shared.Droid
             ActionBarActivity viewImageActionBar = new ActionBarActivity(this,  //copying the context
                                                                    heading?.Substring(0, heading.Length - 1) ?? 
                                                                         Constants.HEADING_PHOTOLIST.Substring(0, Constants.HEADING_PHOTOLIST.Length - 1),
-                                                                        _inputEntitySubheading, -1)
+                                                                        subheading, -1)
             { MenuVisibility = menuVisibility };
 
             // The shown title is written back into this activity's own intent so later code
@@ -184,8 +184,8 @@ namespace Eldavel.Mobile.Shared.Droid
 
                 // Orientation comes from the file's EXIF data, because the decoded bitmap does not
                 // carry it.
-                var e = new ExifInterface(_filePath);
-                string orient = e.GetAttribute(ExifInterface.TagOrientation);
+                var exif = new ExifInterface(_filePath);
+                string orient = exif.GetAttribute(ExifInterface.TagOrientation);
 
                 return (Bitmap)AppSettings.ImageProcessor.SetImageOrientation(bitmap, orient);
             }

@@ -64,8 +64,8 @@ namespace Eldavel.Mobile.Shared.Droid
                 _signature.StrokeCompleted += Signature_StrokeCompleted;
 
                 FindViewById<LinearLayout>(Resource.Id.linearLayout1).AddView(_signature);
-                FindViewById<Button>(Resource.Id.Btn_Save).Click += Btn_Click;
-                FindViewById<Button>(Resource.Id.Btn_Clear).Click += Btn1_Click;
+                FindViewById<Button>(Resource.Id.Btn_Save).Click += BtnSave_Click;
+                FindViewById<Button>(Resource.Id.Btn_Clear).Click += BtnClear_Click;
 
 
                 FindViewById<LinearLayout>(Resource.Id.Lin_Signature).Visibility = _isNameShown ? ViewStates.Visible : ViewStates.Gone;
@@ -94,11 +94,11 @@ namespace Eldavel.Mobile.Shared.Droid
         }
 
         /// <summary>
-        ///     Button1_Click event handler to clear the signature pad
+        ///     BtnClear_Click event handler to clear the signature pad
         /// </summary>
         /// <param name="sender"></param>
-        /// <param name="e">Event Args for Button1_Click</param>
-        private void Btn1_Click(object sender, System.EventArgs e)
+        /// <param name="e">Event Args for BtnClear_Click</param>
+        private void BtnClear_Click(object sender, System.EventArgs e)
         {
             _signature.Clear();
         }
@@ -108,7 +108,7 @@ namespace Eldavel.Mobile.Shared.Droid
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e">Event Args for Button Click</param>
-        private void Btn_Click(object sender, System.EventArgs e)
+        private void BtnSave_Click(object sender, System.EventArgs e)
         {
             // When the signature is mandatory, an empty pad is still accepted if a name has been
             // typed. Only an empty pad together with an empty name is rejected.
