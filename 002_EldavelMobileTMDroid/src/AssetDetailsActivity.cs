@@ -279,14 +279,14 @@ namespace Eldavel.Mobile.TM.Droid
         #endregion UI EVENTS
 
         /// <summary>
-        /// Only id 1 changes the button. Other values leave it untouched, so it is not reset from a
+        /// Only flag 1 changes the button. Other values leave it untouched, so it is not reset from a
         /// previous state.
         /// </summary>
-        void ChangeButtonStatus(int id)
+        void ChangeButtonStatus(int flag)
         {
             try
             {
-                if (id == 1)
+                if (flag == 1)
                 {
                     Button buttonConfirm = this._header.FindViewById<Button>(Resource.Id.confirmButton);
                     buttonConfirm.Background = GetDrawable(Resource.Drawable.buttonBackgroundConfirmation);

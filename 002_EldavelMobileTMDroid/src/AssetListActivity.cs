@@ -245,11 +245,11 @@ namespace Eldavel.Mobile.TM.Droid
         {
             try
             {
-                Intent assetDetailsActivity = new Intent(this, typeof(AssetDetailsActivity));
-                assetDetailsActivity.PutExtra("assetid", position);
+                Intent assetDetailsIntent = new Intent(this, typeof(AssetDetailsActivity));
+                assetDetailsIntent.PutExtra("assetid", position);
                 // The sync service is told which asset is open before the details screen starts.
                 SyncService.Instance.CurrentItemId = position;
-                StartActivityForResult(assetDetailsActivity, Constants.ACT_LVMASSETDETAILSACTIVITY);
+                StartActivityForResult(assetDetailsIntent, Constants.ACT_LVMASSETDETAILSACTIVITY);
             }
             catch (Exception ex)
             {

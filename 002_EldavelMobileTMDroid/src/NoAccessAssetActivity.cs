@@ -204,13 +204,13 @@ namespace Eldavel.Mobile.TM.Droid
         {
             // Photos are stored against the entity id, not the asset id, matching the count read
             // in OnCreate.
-            Intent PhotoActivity = new Intent(this, typeof(Shared.Droid.PhotoListActivity));
-            PhotoActivity.PutExtra("entityid", _entityId.ConvertToString());
-            PhotoActivity.PutExtra("heading", Constants.HEADING_ASSETPHOTOLIST);
-            PhotoActivity.PutExtra("maxcount", Constants.COUNT_ASSETMAXPHOTO);
-            PhotoActivity.PutExtra("maxcounterrormsg", Constants.ALERT_MAXIMUMASSETPHOTOSREACHED);
-            PhotoActivity.PutExtra("menuvisibility", false);
-            StartActivityForResult(PhotoActivity, Constants.ACT_PHOTOLISTACTIVITY);
+            Intent photoIntent = new Intent(this, typeof(Shared.Droid.PhotoListActivity));
+            photoIntent.PutExtra("entityid", _entityId.ConvertToString());
+            photoIntent.PutExtra("heading", Constants.HEADING_ASSETPHOTOLIST);
+            photoIntent.PutExtra("maxcount", Constants.COUNT_ASSETMAXPHOTO);
+            photoIntent.PutExtra("maxcounterrormsg", Constants.ALERT_MAXIMUMASSETPHOTOSREACHED);
+            photoIntent.PutExtra("menuvisibility", false);
+            StartActivityForResult(photoIntent, Constants.ACT_PHOTOLISTACTIVITY);
         }
         void SaveNoAccess(bool markNoAccess)
         {

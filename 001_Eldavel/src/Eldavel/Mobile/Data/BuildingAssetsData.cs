@@ -238,24 +238,24 @@ namespace Eldavel.Mobile.Data
         {
             // A ResponseID of 0 means no response exists yet, so each asset and observation pair
             // has at most one response, which is updated in place.
-            var isAvailable = CheckAssetResponseAvailable(response.AssetID, response.ObservationID);
+            var responseId = CheckAssetResponseAvailable(response.AssetID, response.ObservationID);
 
-            if (isAvailable == 0)
+            if (responseId == 0)
                 DataService.ExecuteInsert(response);
             else
             {
-                response.ResponseID = isAvailable;
+                response.ResponseID = responseId;
                 DataService.ExecuteUpdate(response);
             }
         }
 
         public static void DeleteAssetResponseData(Asset_ResponseAA response)
         {
-            var isAvailable = CheckAssetResponseAvailable(response.AssetID, response.ObservationID);
+            var responseId = CheckAssetResponseAvailable(response.AssetID, response.ObservationID);
 
-            if (isAvailable != 0)
+            if (responseId != 0)
             {
-                response.ResponseID = isAvailable;
+                response.ResponseID = responseId;
                 DataService.ExecuteDelete(response);
             }
         }

@@ -67,16 +67,16 @@ namespace Eldavel.Mobile.Data
         {
             // Null when entityId is not a whole number or has no task. More than one task for the
             // entity makes SingleOrDefault throw.
-            var building = GetTaskByEntityId(entityId);
+            var task = GetTaskByEntityId(entityId);
 
-            if (building == null)
+            if (task == null)
             {
                 return;
             }
 
-            building.CompletionComment = comments;
+            task.CompletionComment = comments;
 
-            DataService.ExecuteUpdate(building);
+            DataService.ExecuteUpdate(task);
         }
 
         /// <summary>
@@ -87,17 +87,17 @@ namespace Eldavel.Mobile.Data
         /// <param name="signatureBase64">Signature as base64.</param>
         public static void UpdateTaskSignature(string entityId, string signedPerson, string signatureBase64)
         {
-            var building = GetTaskByEntityId(entityId);
+            var task = GetTaskByEntityId(entityId);
 
-            if (building == null)
+            if (task == null)
             {
                 return;
             }
 
-            building.SignedPerson = signedPerson;
-            building.SignatureBase64 = signatureBase64;
+            task.SignedPerson = signedPerson;
+            task.SignatureBase64 = signatureBase64;
 
-            DataService.ExecuteUpdate(building);
+            DataService.ExecuteUpdate(task);
         }
 
         /// <summary>
@@ -108,20 +108,20 @@ namespace Eldavel.Mobile.Data
         /// <param name="entityID">Entity identfier</param>
         public static void UpdateStartAudit(string startAudit, int taskStatusID, int entityID)
         {
-            var building = GetTaskByEntityId(entityID.ConvertToString());
+            var task = GetTaskByEntityId(entityID.ConvertToString());
 
-            if (building == null)
+            if (task == null)
             {
                 return;
             }
 
-            building.Started = startAudit;
-            building.TaskStatusID = taskStatusID;
+            task.Started = startAudit;
+            task.TaskStatusID = taskStatusID;
 
             // The trace is written before the row is saved. ExecuteUpdate reports no failure back
             // to this method.
-            TaskTrace.InsertTrace(building.TaskID, EnumDBAction.Update);
-            DataService.ExecuteUpdate(building);
+            TaskTrace.InsertTrace(task.TaskID, EnumDBAction.Update);
+            DataService.ExecuteUpdate(task);
         }
 
         /// <summary>
@@ -132,18 +132,18 @@ namespace Eldavel.Mobile.Data
         /// <param name="entityID">Entity identfier</param>
         public static void UpdateEndAudit(string endAudit, int taskStatusID, int entityID)
         {
-            var building = GetTaskByEntityId(entityID.ConvertToString());
+            var task = GetTaskByEntityId(entityID.ConvertToString());
 
-            if (building == null)
+            if (task == null)
             {
                 return;
             }
 
-            building.Completed = endAudit;
-            building.TaskStatusID = taskStatusID;
+            task.Completed = endAudit;
+            task.TaskStatusID = taskStatusID;
 
-            TaskTrace.InsertTrace(building.TaskID, EnumDBAction.Complete);
-            DataService.ExecuteUpdate(building);
+            TaskTrace.InsertTrace(task.TaskID, EnumDBAction.Complete);
+            DataService.ExecuteUpdate(task);
         }
 
         /// <summary>
@@ -155,22 +155,22 @@ namespace Eldavel.Mobile.Data
         /// <param name="entityID">Entity identfier</param>
         public static void UpdateTaskWithNoAccess(string endTimeStamp, int taskStatusID, string comments, int entityID)
         {
-            var building = GetTaskByEntityId(entityID.ConvertToString());
+            var task = GetTaskByEntityId(entityID.ConvertToString());
 
-            if (building == null)
+            if (task == null)
             {
                 return;
             }
 
             // Started and Completed get the same stamp, so a no-access visit has zero duration. A
             // non-null Completed also makes the Buildings list flag it as completed.
-            building.Completed = endTimeStamp;
-            building.Started = endTimeStamp;
-            building.TaskStatusID = taskStatusID;
-            building.CompletionComment = comments;
+            task.Completed = endTimeStamp;
+            task.Started = endTimeStamp;
+            task.TaskStatusID = taskStatusID;
+            task.CompletionComment = comments;
 
-            TaskTrace.InsertTrace(building.TaskID, EnumDBAction.NoAccess);
-            DataService.ExecuteUpdate(building);
+            TaskTrace.InsertTrace(task.TaskID, EnumDBAction.NoAccess);
+            DataService.ExecuteUpdate(task);
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace Eldavel.Mobile.Data
         }
 
         /// <summary>
-        /// Executes the insert.
+        /// Executes the update.
         /// </summary>
         /// <param name="updateObj">Update object.</param>
         /// <exception cref="ArgumentException">Update object parameter must be set</exception>
@@ -137,18 +137,18 @@ namespace Eldavel.Mobile.Data
         /// <summary>
         /// Executes the delete.
         /// </summary>
-        /// <param name="deleteObj">Delete object.</param>
+        /// <param name="primaryKey">Primary key of the row to delete.</param>
         /// <exception cref="ArgumentException">Delete object parameter must be set</exception>
-        public static void ExecuteDelete<T>(int deleteObj)
+        public static void ExecuteDelete<T>(int primaryKey)
         {
             // Zero passes this check; only negative values throw. Nothing here is caught.
-            if (deleteObj < 0)
+            if (primaryKey < 0)
             {
                 throw new ArgumentException("Delete object parameter must be set");
             }
             using (var db = new SQLiteConnection(AppSettings.DbPath))
             {
-                db.Delete<T>(deleteObj);
+                db.Delete<T>(primaryKey);
                 db.Commit();
             }
         }

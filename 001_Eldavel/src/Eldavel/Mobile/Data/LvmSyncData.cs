@@ -151,8 +151,8 @@ namespace Eldavel.Mobile.Data
 		/// <returns>Task Ids</returns>
 		public static int[] GetTaskIds()
 		{
-			List<TaskTable> ids = DataService.ExecuteQuery<TaskTable>( $"SELECT * FROM Task" );
-			return ids?.Select( x => x.TaskID ).ToArray() ?? new int[ 0 ];
+			List<TaskTable> tasks = DataService.ExecuteQuery<TaskTable>( $"SELECT * FROM Task" );
+			return tasks?.Select( x => x.TaskID ).ToArray() ?? new int[ 0 ];
 		}
 
 		/// <summary>
@@ -196,14 +196,14 @@ namespace Eldavel.Mobile.Data
 					DataService.ExecuteNonQuery( $"DELETE FROM Task_NoAccess WHERE NoAccessId = {attempt.NoAccessID} " );
 					DataService.ExecuteNonQuery( $"DELETE FROM Map_Task_NoAccess WHERE NoAccessId = {attempt.NoAccessID};" );
 
-					var taskids = DataService.ExecuteQuery<IntCast>( $"SELECT EntityID AS PropInt FROM Task WHERE TaskID IN ({attempt.Tag});" );
+					var entityIds = DataService.ExecuteQuery<IntCast>( $"SELECT EntityID AS PropInt FROM Task WHERE TaskID IN ({attempt.Tag});" );
 
 					if( attempt.MarkNoAccess )
 					{
 						DataService.ExecuteNonQuery( $"DELETE FROM Entity_Photo WHERE EntityID = {attempt.EntityID} AND (TaskID = {attempt.NoAccessID} OR TaskID = 0 ) ;" );
 						DataService.ExecuteNonQuery( $"DELETE FROM Map_TaskObservation WHERE TaskID IN ({attempt.Tag});" );
 						DataService.ExecuteNonQuery( $"DELETE FROM Task WHERE TaskID IN ({attempt.Tag});" );
-						foreach( int t in taskids.Select( x => x.PropInt ).ToArray() )
+						foreach( int t in entityIds.Select( x => x.PropInt ).ToArray() )
 						{
 							MapEntity ent = DataService.ExecuteQuery<MapEntity>( $"Select EntityID, BuildingID, AssetID, EntityType FROM Map_Entity WHERE EntityID = {t}" )?.FirstOrDefault();
 							if( ent != null )
@@ -597,13 +597,13 @@ namespace Eldavel.Mobile.Data
 			return returner;
 		}
 
-		private static int DetermineTaskStatus( List<TaskView> responses )
+		private static int DetermineTaskStatus( List<TaskView> tasks )
 		{
 			int completedCount = 0;
 			int notStartedCount = 0;
-			foreach( var response in responses )
+			foreach( var task in tasks )
 			{
-				switch( ( TaskStatus )response.TaskStatusID )
+				switch( ( TaskStatus )task.TaskStatusID )
 				{
 					case TaskStatus.CompletedWithNoAccess:
 						return Constants.NOACCESS;
@@ -623,7 +623,7 @@ namespace Eldavel.Mobile.Data
 					return 1;
 				}
 			}
-			if( notStartedCount == responses.Count )
+			if( notStartedCount == tasks.Count )
 			{
 				return 0;
 			}
@@ -633,9 +633,9 @@ namespace Eldavel.Mobile.Data
 		private static string TaskIDs( UploadLvmTaskItem item )
 		{
 			var taskids = new StringBuilder( item.TaskID.ConvertToString() );
-			foreach( var ids in item.AssociatedTasks )
+			foreach( var associatedTask in item.AssociatedTasks )
 			{
-				taskids.Append( $" ,{ids.TaskID}" );
+				taskids.Append( $" ,{associatedTask.TaskID}" );
 			}
 			return taskids.ToString();
 		}

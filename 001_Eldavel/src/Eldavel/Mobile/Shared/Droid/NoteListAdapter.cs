@@ -21,7 +21,7 @@ namespace Eldavel.Mobile.Shared.Droid
     public class NoteListAdapter : BaseAdapter<Notes>
     {
         private readonly List<Notes> _notes;
-        private readonly string _activityPathName = string.Empty;
+        private readonly string _notesFolderPath = string.Empty;
         private readonly NotesListActivity _activity;
         private readonly string _entityId = string.Empty;
         private readonly int _taskId;
@@ -32,7 +32,7 @@ namespace Eldavel.Mobile.Shared.Droid
         {
             if (activity != null)
             {
-                _activityPathName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "Notes");
+                _notesFolderPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "Notes");
                 _entityId = entityId;
                 _activity = activity;
                 _taskId = taskid;
@@ -52,12 +52,12 @@ namespace Eldavel.Mobile.Shared.Droid
 
         private void FillNoteDetails()
         {
-            DirectoryInfo d = new DirectoryInfo(_activityPathName);
+            DirectoryInfo d = new DirectoryInfo(_notesFolderPath);
             // A missing folder is created and the list is left empty, since a new folder holds no
             // notes.
             if (!d.Exists)
             {
-                FileService.CreateDirectory(_activityPathName);
+                FileService.CreateDirectory(_notesFolderPath);
                 return;
             }
             FileInfo[] files = d.GetFiles("*.txt"); //Getting Text files
@@ -129,7 +129,7 @@ namespace Eldavel.Mobile.Shared.Droid
                 {
                     // The file name comes from the current time and the user's person id, so two
                     // saves by the same user with the same formatted time share one file.
-                    string fullFileName = Path.Combine(_activityPathName, DateTime.Now.ToDateTimeString(Constants.FORMAT_DATETIMEDEFAULT) + "_" + AppSettings.LocalUser.PersonID.ConvertToString() + ".txt");
+                    string fullFileName = Path.Combine(_notesFolderPath, DateTime.Now.ToDateTimeString(Constants.FORMAT_DATETIMEDEFAULT) + "_" + AppSettings.LocalUser.PersonID.ConvertToString() + ".txt");
                     int noteId = id;
                     // In file mode the passed id is used only while the list is empty; after that
                     // the id is one above the current maximum.
@@ -168,7 +168,7 @@ namespace Eldavel.Mobile.Shared.Droid
             {
                 // FullFileName from a new save is already a full path; Path.Combine then returns
                 // it unchanged because the second part is rooted.
-                File.WriteAllText(Path.Combine(_activityPathName, _notes.Single(x => x.NoteID == id).FullFileName), note);
+                File.WriteAllText(Path.Combine(_notesFolderPath, _notes.Single(x => x.NoteID == id).FullFileName), note);
             }
             NotifyDataSetChanged();
             return true;
@@ -195,7 +195,7 @@ namespace Eldavel.Mobile.Shared.Droid
                 {
                   if(entityNote != null)
                   {
-                      File.Delete(Path.Combine(_activityPathName, entityNote.FullFileName));
+                      File.Delete(Path.Combine(_notesFolderPath, entityNote.FullFileName));
                   }
                 }
                 // The note leaves the list only after the store delete succeeded, so a failed

@@ -300,16 +300,16 @@ namespace Eldavel.Mobile.Shared.Droid
             // receives either a photo id or a file name in "imagenameID".
             int? imagenameid =  lstEntityPhotos?.Where(x => x.ImageFileName == imagename).Select(x => x.PhotoID).FirstOrDefault();
 
-            var view = new Intent(this, typeof(PhotoViewActivity));
-            view.PutExtra("Id", ListFile[e.Position].AbsolutePath);
-            view.PutExtra("entityid", entityId);
-            view.PutExtra("imagenameID", imagenameid.HasValue ? imagenameid.ToString() : imagename);
-            view.PutExtra("heading", heading);
-            view.PutExtra("subheading", address);
-            view.PutExtra("deletebuttonvisibility", deleteButtonVisibility);
-            view.PutExtra("menuvisibility", menuVisibility);
+            var intent = new Intent(this, typeof(PhotoViewActivity));
+            intent.PutExtra("Id", ListFile[e.Position].AbsolutePath);
+            intent.PutExtra("entityid", entityId);
+            intent.PutExtra("imagenameID", imagenameid.HasValue ? imagenameid.ToString() : imagename);
+            intent.PutExtra("heading", heading);
+            intent.PutExtra("subheading", address);
+            intent.PutExtra("deletebuttonvisibility", deleteButtonVisibility);
+            intent.PutExtra("menuvisibility", menuVisibility);
 
-            StartActivityForResult(view, Constants.ACT_PHOTOVIEWACTIVITY);
+            StartActivityForResult(intent, Constants.ACT_PHOTOVIEWACTIVITY);
         }
 
         void OpenCam(object s, EventArgs e)
@@ -515,12 +515,12 @@ namespace Eldavel.Mobile.Shared.Droid
             locationCriteria.Accuracy = Accuracy.Fine;
             //set that best available providor will be auto selected.
 
-            string _deviceProvider = this.locationManager.GetBestProvider(locationCriteria, true);
-            if (_deviceProvider != null)
+            string bestProvider = this.locationManager.GetBestProvider(locationCriteria, true);
+            if (bestProvider != null)
             {
                 // Zero time and distance ask for every update the best enabled fine-accuracy
                 // provider can give.
-                locationManager.RequestLocationUpdates(_deviceProvider, 0, 0, this);
+                locationManager.RequestLocationUpdates(bestProvider, 0, 0, this);
             }
             else
             {

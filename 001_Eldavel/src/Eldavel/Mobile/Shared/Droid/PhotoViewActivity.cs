@@ -169,8 +169,8 @@ namespace Eldavel.Mobile.Shared.Droid
         ///     Load and resize bitmap to reduce memory load, grabage collections and on screen scrolling.
         /// </summary>
         /// <param name="options">BitmapFactory Options</param>
-        /// <param name="reqWidth">Device height to be matched</param>
-        /// <param name="reqHeight">Device width to be matched</param>
+        /// <param name="reqWidth">Device width to be matched</param>
+        /// <param name="reqHeight">Device height to be matched</param>
         /// <returns>Resized Bitmap</returns>
         private async Task<Bitmap> LoadScaledDownBitmapForDisplayAsync(BitmapFactory.Options options, int reqWidth, int reqHeight)
         {
@@ -195,8 +195,8 @@ namespace Eldavel.Mobile.Shared.Droid
         ///     Calculate the sample size of image based on the device height and width.
         /// </summary>
         /// <param name="options">BitmapFactory options</param>
-        /// <param name="reqWidth">Device height to be matched</param>
-        /// <param name="reqHeight">Device width to be matched</param>
+        /// <param name="reqWidth">Device width to be matched</param>
+        /// <param name="reqHeight">Device height to be matched</param>
         /// <returns>Calculcated Image Sample Size</returns>
         private static int CalculateInSampleSize(BitmapFactory.Options options, int reqWidth, int reqHeight)
         {
