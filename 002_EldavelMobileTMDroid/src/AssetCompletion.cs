@@ -380,7 +380,7 @@ namespace Eldavel.Mobile.TM.Droid
                 progress.Hide();
             }
 
-            return default(string);
+            return null;
         }
 
         private void AddDynamicCustomRadioButtonList(string question, int observationId, ResponseItem response, ResponseModel selectedItem, int TaskObsID)
@@ -1355,10 +1355,7 @@ namespace Eldavel.Mobile.TM.Droid
 
         public async Task GetCurrenLocation()
         {
-            Plugin.Geolocator.Abstractions.IGeolocator locator = CrossGeolocator.Current;
-
-            var command = await locator.GetPositionAsync();
-            _position = command;
+            _position = await CrossGeolocator.Current.GetPositionAsync();
         }
 
         public void UpdateLocation()

@@ -141,7 +141,7 @@ namespace Eldavel.Mobile.TM.Droid
                 {
                     // An empty, null or NOBARCODE value picks the add wording, anything else the
                     // change wording. For a scan of 123 the text reads "<alert> : "123"?".
-                    string alertDialogMessage = ((string.IsNullOrEmpty(asset.Barcode) || asset.Barcode == null || (bool)asset.Barcode.StringEquals(Constants.NOBARCODE)) ? Constants.ALERT_ADDBARCODE : Constants.ALERT_CHANGEBARCODE) + " : \"" + this._scannedBarcode + "\"?";
+                    string alertDialogMessage = ((string.IsNullOrEmpty(asset.Barcode) || asset.Barcode == null || asset.Barcode.StringEquals(Constants.NOBARCODE)) ? Constants.ALERT_ADDBARCODE : Constants.ALERT_CHANGEBARCODE) + " : \"" + this._scannedBarcode + "\"?";
                     Shared.Droid.Util.MessageBox(this, alertDialogMessage, new Shared.Droid.Util.ConformDailogDelegate(ChangeBarcode));
                 }
                 else
@@ -206,10 +206,10 @@ namespace Eldavel.Mobile.TM.Droid
                     this._header.FindViewById<TextView>(Resource.Id.idText).Text = asset.AssetID.ConvertToString();
                     this._header.FindViewById<TextView>(Resource.Id.textViewType).Text = asset.AssetType;
                     this._header.FindViewById<TextView>(Resource.Id.textViewLocation).Text = asset.Space;
-                    (this._header.FindViewById<EditText>(Resource.Id.editBarcode) as TextView).Text = asset.Barcode ?? string.Empty;
+                    this._header.FindViewById<EditText>(Resource.Id.editBarcode).Text = asset.Barcode ?? string.Empty;
                     EditText areaTextView = this._header.FindViewById<EditText>(Resource.Id.areaTextView);
                     areaTextView.SetBackgroundColor(Android.Graphics.Color.White);
-                    (areaTextView as TextView).Text = asset.Area;
+                    areaTextView.Text = asset.Area;
 
                     // Barcode and status come from the Asset row rather than the AssetRecord view,
                     // since the Asset row is the one the barcode actions update.
@@ -218,7 +218,7 @@ namespace Eldavel.Mobile.TM.Droid
                     ImageButton btnAddBarcode = this._header.FindViewById<ImageButton>(Resource.Id.btnNewBarcode);
                     // Null, empty and the NOBARCODE placeholder all show the add button instead of
                     // confirm.
-                    if (string.IsNullOrEmpty(assetGet.Barcode) || assetGet.Barcode == null || ((bool)assetGet.Barcode.StringEquals(Constants.NOBARCODE)))
+                    if (string.IsNullOrEmpty(assetGet.Barcode) || assetGet.Barcode == null || assetGet.Barcode.StringEquals(Constants.NOBARCODE))
                     {
                         btnAddBarcode.Visibility = ViewStates.Visible;
                         buttonConfirm.Visibility = ViewStates.Gone;

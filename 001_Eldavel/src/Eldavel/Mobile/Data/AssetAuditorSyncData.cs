@@ -83,7 +83,7 @@ namespace Eldavel.Mobile.Data
                    task.EntityID,
                    task.TaskStatusID.DefaultSql(),
                    task.Priority.DefaultSql(),
-                   Convert.ToString((object)task.DueDate).OverrideSingleQuote(),
+                   task.DueDate.OverrideSingleQuote(),
                    task.DueTime.OverrideSingleQuote()
                ));
 

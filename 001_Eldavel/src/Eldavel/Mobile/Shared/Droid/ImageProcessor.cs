@@ -29,8 +29,7 @@ namespace Eldavel.Mobile.Shared.Droid
                 byte[] data = exif.GetThumbnail();
                 Bitmap thumbnail = BitmapFactory.DecodeByteArray(data, 0, data.Length);
                 string orient = exif.GetAttribute(ExifInterface.TagOrientation);
-                object images = SetImageOrientation(thumbnail, orient);
-                SaveImage(images, fileName);
+                SaveImage(SetImageOrientation(thumbnail, orient), fileName);
             }
         }
 

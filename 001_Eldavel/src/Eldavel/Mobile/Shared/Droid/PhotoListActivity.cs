@@ -480,8 +480,7 @@ namespace Eldavel.Mobile.Shared.Droid
         public async Task GetCurrenLocationAsync()
         {
             // Get current position
-            var position = await CrossGeolocator.Current.GetPositionAsync();
-            _position = position;
+            _position = await CrossGeolocator.Current.GetPositionAsync();
         }
 
         public void UpdateLocation()

@@ -59,7 +59,7 @@ namespace Eldavel.Mobile.Shared.Droid
                                                                        Constants.MAGICNUMBER_TWOFIFTYFIVE,
                                                                        Constants.MAGICNUMBER_TWOFIFTYFIVE);
                 _signature.StrokeColor = Color.Black;
-                _signature.BackgroundImageView.Alpha = (float)Constants.MAGICNUMBER_SIXTEEN;
+                _signature.BackgroundImageView.Alpha = Constants.MAGICNUMBER_SIXTEEN;
                 _signature.BackgroundImageView.SetAdjustViewBounds(true);
                 _signature.StrokeCompleted += Signature_StrokeCompleted;
 
@@ -195,9 +195,8 @@ namespace Eldavel.Mobile.Shared.Droid
             if (_signature.Points == null || _signature?.Points.Length == 0)
                 return string.Empty;
 
-            var taskStream = _signature.GetImageStreamAsync(SignatureImageFormat.Png, true, true);
             // The stream is read whole into memory before encoding, and its length is cast to int.
-            var stream = await taskStream.ContinueWith(task => taskStream.Result);
+            var stream = await _signature.GetImageStreamAsync(SignatureImageFormat.Png, true, true);
             using (var br = new BinaryReader(stream))
             {
                 var data = br.ReadBytes((int)stream.Length);
