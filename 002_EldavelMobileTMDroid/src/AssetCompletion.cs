@@ -510,7 +510,7 @@ namespace Eldavel.Mobile.TM.Droid
                         }
 
                         customCheckBox.SetEnabled(indexVal, false);
-                        SetRecommendationForDisplay(response.Options[indexVal].Value, observationId, response.Options[indexVal].RAGResult, response.Options[indexVal].Recommendation, Constants.MAGICNUMBER_TWO);
+                        SetRecommendationForDisplay(response.Options[indexVal].Value, observationId, response.Options[indexVal].RAGResult, response.Options[indexVal].Recommendation, (int)ObservationControl.CheckBoxWithRAG);
                     }
 
                     // This overwrites the entry stored above, now with the forced values appended.
@@ -878,7 +878,7 @@ namespace Eldavel.Mobile.TM.Droid
                 AssetTask.UpdateTask(_taskId, Constants.COMPLETEAUDIT, FindViewById<EditText>(Resource.Id.txtComment).Text.StringReplace("'", "''"), _started, DateTime.Now.ToDateTimeString(Constants.FORMAT_DATETIMESYNC));
 
                 // The asset becomes complete only when no tasks remain for it, and its no-access
-                // record is cleared then. Otherwise its status is set to 1.
+                // record is cleared then. Otherwise it is marked in process.
                 if (AssetTask.GetTaskRemainCount(_assetId) == 0)
                 {
                     asset.AssetStatusID = Constants.COMPLETEAUDIT;
@@ -886,7 +886,7 @@ namespace Eldavel.Mobile.TM.Droid
                 }
                 else
                 {
-                    asset.AssetStatusID = 1;
+                    asset.AssetStatusID = (int)TaskStatus.Process;
                 }
 
                 AssetsData.UpdateAsset(asset);
@@ -1162,9 +1162,8 @@ namespace Eldavel.Mobile.TM.Droid
         private void SetValidation(bool flag, string tag, bool subValidation = false)
         {
             // This must land on the divider GenerateDivider built for the same observation, which
-            // sets its Id from the observation id plus an offset. If the two offsets differ, the
-            // lookup misses and the highlight never shows.
-            var dividerId = (tag.ToInt32() + 9000);
+            // sets its Id from the observation id plus the same offset.
+            var dividerId = tag.ToInt32() + Constants.MAGICNUMBER_NINETHOUSAND;
             var mandatory = false;
 
             try

@@ -7,6 +7,7 @@ using Android.Text;
 using Android.Text.Method;
 using Android.Views;
 using Eldavel.Mobile;
+using Eldavel.Mobile.Models;
 using Eldavel.Mobile.Shared;
 using Eldavel.Mobile.Shared.Models;
 using Environment = System.Environment;
@@ -40,7 +41,7 @@ namespace Android.Widget
         /// Blank answers to optional questions always pass. Otherwise the numeric or the text rules
         /// run, and those write ErrorMessage as a side effect.
         /// </summary>
-        public bool IsValidate => _response.Validation?.Mandatory != true && _txtAnswer.Text.IsNullOrEmpty() || (_type == 5 ? ValidateInteger() : ValidateText());
+        public bool IsValidate => _response.Validation?.Mandatory != true && _txtAnswer.Text.IsNullOrEmpty() || (_type == (int)ObservationControl.NumberStepperWithNone ? ValidateInteger() : ValidateText());
 
         public bool ReadOnly
         {
@@ -76,7 +77,7 @@ namespace Android.Widget
             var view = activity.LayoutInflater.Inflate(Eldavel.Mobile.Shared.Droid.Resource.Layout.CustomEditText, null);
             view.FindViewById<TextView>(Eldavel.Mobile.Shared.Droid.Resource.Id.txtQuestion).Text = question?.Trim();
             _txtAnswer = view.FindViewById<EditText>(Eldavel.Mobile.Shared.Droid.Resource.Id.txtAnswer);
-            if (type == 5)
+            if (type == (int)ObservationControl.NumberStepperWithNone)
             {
                 _txtAnswer.SetRawInputType(InputTypes.ClassNumber | InputTypes.NumberFlagSigned);
             }
@@ -238,7 +239,7 @@ namespace Android.Widget
             var recommendation = string.Empty;
             var data = _txtAnswer.Text.Trim();
 
-            if (_type == 5)
+            if (_type == (int)ObservationControl.NumberStepperWithNone)
             {
                 // A lone "-" is let through without parsing so the user can start typing a
                 // negative number.

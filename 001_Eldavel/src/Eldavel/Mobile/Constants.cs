@@ -46,7 +46,8 @@ namespace Eldavel.Mobile
         public const int MAGICNUMBER_ONEFIFTY = 150;
         public const int MAGICNUMBER_TWOFIFTYFIVE = 255;
         /// <summary>
-        /// Divider id offset; AssetCompletion.SetValidation adds the same 9000.
+        /// Divider id offset: AssetCompletion's GenerateDivider and SetValidation add it to the
+        /// observation id.
         /// </summary>
         public const int MAGICNUMBER_NINETHOUSAND = 9000;
 

@@ -169,7 +169,7 @@ namespace Eldavel.Mobile.Data
 			if( assetId != 0 )
 			{
 				var tasks = AssetTask.GetTasks( assetId );
-				int status = 0;
+				int status = (int)TaskStatus.NotStarted;
 				if( tasks.Count != 0 )
 				{
 					status = DetermineTaskStatus( tasks );
@@ -298,7 +298,7 @@ namespace Eldavel.Mobile.Data
 		public static void UpdateAsset( int assetId )
 		{
 			var tasks = AssetTask.GetTasks( assetId );
-			int status = 0;
+			int status = (int)TaskStatus.NotStarted;
 			if( tasks.Count != 0 )
 			{
 				status = DetermineTaskStatus( tasks );
@@ -611,7 +611,7 @@ namespace Eldavel.Mobile.Data
 						completedCount++;
 						break;
 					case TaskStatus.Process:
-						return 1;
+						return (int)TaskStatus.Process;
 					case TaskStatus.NotStarted:
 						notStartedCount++;
 						break;
@@ -620,12 +620,12 @@ namespace Eldavel.Mobile.Data
 				}
 				if( completedCount != 0 && notStartedCount != 0 )
 				{
-					return 1;
+					return (int)TaskStatus.Process;
 				}
 			}
 			if( notStartedCount == tasks.Count )
 			{
-				return 0;
+				return (int)TaskStatus.NotStarted;
 			}
 			return Constants.COMPLETEAUDIT;
 		}
