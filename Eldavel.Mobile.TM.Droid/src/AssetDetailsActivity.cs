@@ -279,8 +279,8 @@ namespace Eldavel.Mobile.TM.Droid
         #endregion UI EVENTS
 
         /// <summary>
-        /// Only flag 1 changes the button. Other values leave it untouched, so it is not reset from a
-        /// previous state.
+        /// Only flag 1 changes the button. Other values leave it untouched, so it is not reset from
+        /// a previous state.
         /// </summary>
         void ChangeButtonStatus(int flag)
         {

@@ -10,7 +10,7 @@ namespace Eldavel.Mobile.Shared.Api
 {
     /// <summary>
     /// Monitoring-visit sync; it shares the new-task-count endpoint with TMTaskService but uses its
-    /// own GetLatest and SendCompleted V2 paths.
+    /// own GetLatest (V1) and SendCompleted (V2) paths.
     /// </summary>
     public class LvmTaskService : ISyncService<object, object>
     {

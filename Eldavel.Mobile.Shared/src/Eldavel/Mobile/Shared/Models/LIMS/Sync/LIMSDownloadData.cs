@@ -21,8 +21,8 @@ namespace Eldavel.Mobile.Shared.Models.LIMS.Sync
         public SyncAlert Alert { get; set; }
 
         /// <summary>
-        /// Null arrays print as empty lists, so logging never throws. Orgs and Alert are included
-        /// but LastSyncDate is not, and no closing brace is appended.
+        /// Null arrays print as empty lists, so logging never throws. Orgs is included but
+        /// LastSyncDate and Alert are not, and no closing brace is appended.
         /// </summary>
         public override string ToString()
         {
